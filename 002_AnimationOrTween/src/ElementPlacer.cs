@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ElementPlacer : PowerUpPlacer {
+	public Element.Types type;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[AddComponentMenu("Norreno Studios/Coins And Bonuses/Upgrades/Magnet Duration")]
+public class MagnetDurationUpgrade : Upgrade
+{
+	/// <summary>
+	/// Duration per level, read at the current level.
+	/// </summary>
+	public float		[]durations;
+	
+	public float currentDuration {get {return durations[currentLevel];}}
+	
+}
