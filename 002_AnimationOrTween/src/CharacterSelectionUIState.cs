@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Character browsing and unlocking screen.
+/// </summary>
+public class CharacterSelectionUIState : UIState {
+}

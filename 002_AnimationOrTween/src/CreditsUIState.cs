@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Credits screen.
+/// </summary>
+public class CreditsUIState : UIState {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Fruit counter widget of the menus.
+/// </summary>
+public class FruitWidget : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Help screen for the race mode.
+/// </summary>
+public class MultiHelpPanel : UIState {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Screen shown before a single-player run starts.
+/// </summary>
+public class PreGameUIState : UIState {
+}

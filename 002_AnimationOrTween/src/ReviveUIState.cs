@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Screen offering a revive after the runner dies.
+/// </summary>
+public class ReviveUIState : UIState {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Shop screen for upgrades and bonuses.
+/// </summary>
+public class ShopUIState : UIState {
+}

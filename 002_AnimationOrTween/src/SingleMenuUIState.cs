@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Single-player menu screen.
+/// </summary>
+public class SingleMenuUIState : UIState {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Social screen leading to achievements and stats.
+/// </summary>
+public class SocialUIState : UIState {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial overlay of the first run.
+/// </summary>
+public class TutorialUI : MonoBehaviour {
+}

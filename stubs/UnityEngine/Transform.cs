@@ -1,0 +1,155 @@
+// Part of the stand-in for the Unity 4 engine: Transform, a real hierarchy with local and world poses.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		internal Vector3 localPositionRaw, localScaleRaw = Vector3.one;
+		internal Quaternion localRotationRaw = Quaternion.identity;
+		internal Transform parentRaw;
+		internal readonly List<Transform> children = new List<Transform>();
+		// World pose cached until this transform or an ancestor changes (a changed transform marks its subtree).
+		bool dirty = true;
+		Vector3 c0, c1, c2, wPos, wScale;
+		Quaternion wRot;
+
+		internal Transform() { }
+
+		void Changed()
+		{
+			if (dirty) return;
+			dirty = true;
+			foreach (Transform c in children) c.Changed();
+		}
+		void Update()
+		{
+			if (!dirty) return;
+			Quaternion r = localRotationRaw;
+			Vector3 s = localScaleRaw, a = r * new Vector3(s.x, 0, 0), b = r * new Vector3(0, s.y, 0), c = r * new Vector3(0, 0, s.z);
+			if ((object)parentRaw == null) { c0 = a; c1 = b; c2 = c; wPos = localPositionRaw; wRot = r; wScale = s; }
+			else
+			{
+				Transform p = parentRaw;
+				p.Update();
+				c0 = p.Dir(a); c1 = p.Dir(b); c2 = p.Dir(c);
+				wPos = p.Dir(localPositionRaw) + p.wPos;
+				wRot = p.wRot * r;
+				wScale = Vector3.Scale(p.wScale, s);
+			}
+			dirty = false;
+		}
+		Vector3 Dir(Vector3 v) { return c0 * v.x + c1 * v.y + c2 * v.z; }
+		// The world matrix: columns (scaled axes) and translation.
+		internal void Matrix(out Vector3 ax, out Vector3 ay, out Vector3 az, out Vector3 t) { Update(); ax = c0; ay = c1; az = c2; t = wPos; }
+
+		public Vector3 localPosition { get { return localPositionRaw; } set { localPositionRaw = value; Changed(); } }
+		public Quaternion localRotation { get { return localRotationRaw; } set { localRotationRaw = value; Changed(); } }
+		public Vector3 localScale { get { return localScaleRaw; } set { localScaleRaw = value; Changed(); } }
+		public Vector3 localEulerAngles { get { return localRotationRaw.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+		public Vector3 position
+		{
+			get { Update(); return wPos; }
+			set { localPosition = parentRaw == null ? value : parentRaw.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { Update(); return wRot; }
+			set { localRotation = parentRaw == null ? value : Quaternion.Inverse(parentRaw.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale { get { Update(); return wScale; } }
+
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		public Vector3 TransformPoint(Vector3 p) { Update(); return Dir(p) + wPos; }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 v = (parentRaw == null ? p : parentRaw.InverseTransformPoint(p)) - localPositionRaw;
+			v = Quaternion.Inverse(localRotationRaw) * v;
+			return new Vector3(Div(v.x, localScaleRaw.x), Div(v.y, localScaleRaw.y), Div(v.z, localScaleRaw.z));
+		}
+		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+		public Transform parent
+		{
+			get { return parentRaw; }
+			set
+			{
+				if (parentRaw == value) return;
+				for (Transform t = value; t != null; t = t.parentRaw) if (t == this) return;
+				Vector3 pos = position, scale = lossyScale;
+				Quaternion rot = rotation;
+				bool was = gameObjectRaw.activeInHierarchy;
+				if (parentRaw != null) parentRaw.children.Remove(this);
+				parentRaw = value;
+				if (value != null) value.children.Add(this);
+				position = pos;
+				rotation = rot;
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				if (was != gameObjectRaw.activeInHierarchy) Engine.ActiveChanged(gameObjectRaw, !was);
+			}
+		}
+		public Transform root { get { return parentRaw == null ? this : parentRaw.root; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; t != null; t = t.parentRaw) if (t == parent) return true;
+			return false;
+		}
+
+		// Name or path ("a/b/c") of a descendant, inactive ones included.
+		public Transform Find(string name)
+		{
+			Transform t = this;
+			foreach (string part in name.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform c in t.children) if (c.gameObjectRaw.name == part) { next = c; break; }
+				if (next == null) return null;
+				t = next;
+			}
+			return t;
+		}
+		public Transform FindChild(string name) { return Find(name); }
+
+		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			position += relativeTo == Space.World ? translation : TransformDirection(translation);
+		}
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
+		public void Rotate(Vector3 eulerAngles, Space relativeTo)
+		{
+			Quaternion q = Quaternion.Euler(eulerAngles);
+			if (relativeTo == Space.Self) localRotation = localRotationRaw * q;
+			else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
+		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			if (relativeTo == Space.Self) localRotation = localRotationRaw * Quaternion.AngleAxis(angle, axis);
+			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+		}
+		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = worldPosition - position;
+			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
+		}
+	}
+}
