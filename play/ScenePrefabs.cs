@@ -163,6 +163,7 @@ public static partial class Scene
 		}
 		coins.elementPrefabs = new Element[0];
 		coins.packPrefabs = new Pack[0];
+		RacePrefabs(coins);
 
 		GameObject worldObject = Node("World", root);
 		WorldDirector world = worldObject.AddComponent<WorldDirector>();
@@ -181,6 +182,7 @@ public static partial class Scene
 		environment.segments = new[] { Segment(name + "Straight") };
 		environment.lastSegment = Segment(name + "Last");
 		environment.tutorialSegments = new Segment[0];
+		RaceEnvironment(environment);
 		return environment;
 	}
 
@@ -213,6 +215,11 @@ public static partial class Scene
 		spawner.packPlacers = new PackPlacer[0];
 		return segment;
 	}
+
+	/// <summary>Packs, elements and their spawns (SceneRace.cs).</summary>
+	static partial void RacePrefabs(CoinManager coins);
+	/// <summary>What a race meets on an environment's segments: pack and element places, the finish line.</summary>
+	static partial void RaceEnvironment(Environment environment);
 
 	static CoinPattern Pattern(params CoinLine[] lines)
 	{

@@ -80,8 +80,15 @@ public static partial class Scene
 		ui.multiplayerRopes = Add<UIPanel>(go, "MultiplayerRopes");
 
 		ui.startingState = ui.mainMenuUIState;
+		RunScreens(ui);
+		MenuScreens(ui);
 		return ui;
 	}
+
+	/// <summary>The screens of a run: menu path, HUD, revive, post-game (SceneRun.cs).</summary>
+	static partial void RunScreens(UIManager ui);
+	/// <summary>Pause, shop, characters, coin store, social, options (SceneMenus.cs).</summary>
+	static partial void MenuScreens(UIManager ui);
 
 	/// <summary>A shop row prefab (name, description, price, level, icon and buy button).</summary>
 	static GameObject ShopRow<T>(string name) where T : UIShopItem
