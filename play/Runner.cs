@@ -96,6 +96,8 @@ public class Runner
 			screen = (screen == null ? "" : screen + " / ") + t.name;
 			sb.AppendLine("[" + screen + "]");
 		}
+		if (screen != null && t.GetComponent<UIButtonMessage>() != null && t.GetComponent<UIShopItem>() == null)
+			sb.AppendLine("  (" + t.name + ")");
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null && label.enabled && screen != null && !string.IsNullOrEmpty(label.text))
 			sb.AppendLine("  " + t.name + ": " + label.text.Replace("\n", " | "));

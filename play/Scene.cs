@@ -56,11 +56,15 @@ public static partial class Scene
 		active.single_director.menu = ui.mainMenuUIState;
 		active.single_director.playerContainers = new PlayerContainer[] { Container(directors, "SinglePlayer", PlayerContainer.Position.BottomLeft, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.Space) };
 		BuildRace(active, ui);
+		Extras(ui);
 
 		root.SetActive(true);
 		EngineHost.Step();
 		return root;
 	}
+
+	/// <summary>The other components: touch, RandomRotate, the debug helpers (SceneExtras.cs).</summary>
+	static partial void Extras(UIManager ui);
 
 	// ---- building blocks ----
 

@@ -13,7 +13,10 @@ public static partial class Scene
 		ui.debugText = Label(go, "debugText");
 
 		ui.mainMenuUIState = Screen<MainMenuUIState>(go, "MainMenu");
-		Label(ui.mainMenuUIState.gameObject, "title", "Main menu");
+		GameObject mainMenu = ui.mainMenuUIState.gameObject;
+		Label(mainMenu, "title", "Main menu");
+		foreach (string button in new[] { "Play", "Multiplayer", "Options", "Social", "Credits" })
+			Button(mainMenu, button, mainMenu, button + "ButtonPressed");
 		ui.singleMenuUIState = Screen<SingleMenuUIState>(go, "SingleMenu");
 		ui.preGameUIState = Screen<PreGameUIState>(go, "PreGame");
 		ui.inGameUIState = Screen<InGameUIState>(go, "InGame");
