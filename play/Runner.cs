@@ -83,6 +83,9 @@ public class Runner
 			sb.AppendLine("[Music] " + jukebox.currentClip);
 		foreach (string label in EngineHost.guiLabels)
 			sb.AppendLine("[GUI] " + label);
+		UIManager ui = UnityEngine.Object.FindObjectOfType(typeof(UIManager)) as UIManager;
+		if (ui != null && ui.showDebug)
+			sb.AppendLine("[Debug] " + ui.debugText.text.Replace("\n", " | "));
 		return sb.ToString();
 	}
 
@@ -91,7 +94,9 @@ public class Runner
 		if (!t.gameObject.activeInHierarchy) return;
 		// The race screens are seen through the race cameras, on only in race mode.
 		if (t.GetComponent<UIMulti>() != null && !ActiveDirector.is_multi) return;
-		if (t.GetComponent<UIState>() != null || t.GetComponent<MultiHUD>() != null)
+		// A race player's screens and HUD are headed with that player (Player1 ...).
+		if (t.GetComponent<MultiUIManager>() != null) screen = t.name;
+		if (t.GetComponent<UIState>() != null || t.GetComponent<MultiHUD>() != null || t.GetComponent<MessageUI>() != null)
 		{
 			screen = (screen == null ? "" : screen + " / ") + t.name;
 			sb.AppendLine("[" + screen + "]");
@@ -101,6 +106,15 @@ public class Runner
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null && label.enabled && screen != null && !string.IsNullOrEmpty(label.text))
 			sb.AppendLine("  " + t.name + ": " + label.text.Replace("\n", " | "));
+		if (screen != null && t.GetComponent<RandomRotate>() != null)
+			sb.AppendLine("  " + t.name + ": turned " + t.eulerAngles);
+		// The race's image buttons: the character's select / taken, the held pack.
+		UISprite image = t.GetComponent<FooSimpleImageButton>() != null ? t.GetComponent<FooSimpleImageButton>().target : t.GetComponent<UIImageButton>() != null ? t.GetComponent<UIImageButton>().target : null;
+		if (image != null && screen != null && !string.IsNullOrEmpty(image.spriteName))
+			sb.AppendLine("  " + t.name + ": <" + image.spriteName + ">");
+		UIFilledSprite fill = t.GetComponent<UIFilledSprite>();
+		if (fill != null && fill.enabled && screen != null)
+			sb.AppendLine("  " + t.name + ": " + fill.spriteName + " " + Mathf.RoundToInt(fill.fillAmount * 100) + "%");
 		for (int i = 0; i < t.childCount; i++)
 			Print(t.GetChild(i), sb, screen);
 	}

@@ -75,6 +75,7 @@ public static partial class Scene
 
 		MainCharacterController controller = go.AddComponent<MainCharacterController>();
 		controller.jumpSpeed = 12f;
+		controller.speedIncrement = 0.5f;
 		controller.fromJumpToCrouchSpeed = -20f;
 		controller.gfx = gfx;
 		controller.animations = clips;
@@ -154,12 +155,14 @@ public static partial class Scene
 			coins.coinPrefabs[i] = Item<Coin>(fruitTypes[i].ToString(), CoinLayer);
 			coins.coinPrefabs[i].type = fruitTypes[i];
 		}
-		PowerUp.Types[] powerUpTypes = (PowerUp.Types[])System.Enum.GetValues(typeof(PowerUp.Types));
+		// The power-ups of a single-player run (the race has packs instead).
+		PowerUp.Types[] powerUpTypes = { PowerUp.Types.Shield, PowerUp.Types.Magnet, PowerUp.Types.DoublesCoins, PowerUp.Types.Burst };
 		coins.bonusPrefabs = new PowerUp[powerUpTypes.Length];
 		for (int i = 0; i < powerUpTypes.Length; i++)
 		{
 			coins.bonusPrefabs[i] = Item<PowerUp>(powerUpTypes[i].ToString(), CoinLayer);
 			coins.bonusPrefabs[i].type = powerUpTypes[i];
+			coins.bonusPrefabs[i].gameObject.AddComponent<PowerUpPickup>();
 		}
 		coins.elementPrefabs = new Element[0];
 		coins.packPrefabs = new Pack[0];
@@ -172,6 +175,11 @@ public static partial class Scene
 		return world;
 	}
 
+	/// <summary>
+	/// An environment opens with a straight segment, then random ones of its kinds (straight,
+	/// low and high obstacle, hole, fork, liana), and closes with its last segment. The first run
+	/// starts with the tutorial segments (change lane, jump, slide).
+	/// </summary>
 	static Environment Environment(WorldDirector world, string name)
 	{
 		Environment environment = Add<Environment>(world.gameObject, name);
@@ -179,40 +187,170 @@ public static partial class Scene
 		environment.ambience.clip = Sound(name + "Ambience", 30);
 		environment.minEnvironmentSegments = 4;
 		environment.maxEnvironmentSegments = 6;
-		environment.segments = new[] { Segment(name + "Straight") };
-		environment.lastSegment = Segment(name + "Last");
-		environment.tutorialSegments = new Segment[0];
+		environment.segments = new[] { Straight(name + "Straight"), Straight(name + "Straight2"), LowObstacle(name + "Low"), HighObstacle(name + "High"), Hole(name + "Hole"), ForkSegment(name + "Fork"), LianaSegment(name + "Liana") };
+		environment.lastSegment = Straight(name + "Last");
+		environment.tutorialSegments = new[]
+		{
+			Tutorial(LaneBlock(Track<Segment>(name + "TutorialLane")), "TutorialLane"),
+			Tutorial(LowObstacle(name + "TutorialJump"), "TutorialJump"),
+			Tutorial(HighObstacle(name + "TutorialSlide"), "TutorialSlide"),
+		};
 		RaceEnvironment(environment);
 		return environment;
 	}
 
 	/// <summary>
-	/// A straight piece of track: its spline, the ground under the three lanes, a coin pattern and
-	/// a power-up place.
+	/// A piece of track of type T: its straight spline along local z, the camera dummy and a coin
+	/// spawner with the patterns and power-up places given.
 	/// </summary>
-	static Segment Segment(string name)
+	static T Track<T>(string name, params CoinPattern[] patterns) where T : Segment
 	{
 		GameObject go = Prefab(name);
-		Segment segment = go.AddComponent<Segment>();
-		segment.spline = Add<MegaShape>(go, "spline");
-		segment.spline.knots = new[] { Vector3.zero, new Vector3(0, 0, SegmentLength) };
+		T segment = go.AddComponent<T>();
+		segment.spline = Spline(go, "spline", Vector3.zero, new Vector3(0, 0, SegmentLength));
 		segment.cameraDummy = Node("cameraDummy", go).transform;
-		GameObject ground = Node("ground", go);
-		ground.layer = GroundLayer;
-		BoxCollider box = ground.AddComponent<BoxCollider>();
-		box.center = new Vector3(0, -0.5f, SegmentLength / 2);
-		box.size = new Vector3(8, 1, SegmentLength);
-		box.sharedMaterial = new PhysicMaterial("Grass");
-
 		CoinSpawner spawner = go.AddComponent<CoinSpawner>();
-		spawner.coinPatterns = new[] { Pattern(Line(10, 30, 1, false)), Pattern(Line(15, 35, 0, false), Line(40, 50, 2, false)) };
+		spawner.coinPatterns = patterns;
+		spawner.powerUpPlacers = new PowerUpPlacer[0];
+		spawner.elementPlacers = new ElementPlacer[0];
+		spawner.packPlacers = new PackPlacer[0];
+		return segment;
+	}
+
+	static MegaShape Spline(GameObject segment, string name, params Vector3[] knots)
+	{
+		MegaShape shape = Add<MegaShape>(segment, name);
+		shape.knots = knots;
+		return shape;
+	}
+
+	/// <summary>A box of the segment (centre and size in its space) on a layer.</summary>
+	static BoxCollider Box(GameObject segment, string name, int layer, Vector3 center, Vector3 size, bool trigger)
+	{
+		GameObject go = Node(name, segment);
+		go.layer = layer;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.center = center;
+		box.size = size;
+		box.isTrigger = trigger;
+		return box;
+	}
+
+	/// <summary>Grass ground under the three lanes from one distance to another.</summary>
+	static void Ground(GameObject segment, float from, float to)
+	{
+		Box(segment, "ground", GroundLayer, new Vector3(0, -0.5f, (from + to) / 2), new Vector3(8, 1, to - from), false).sharedMaterial = new PhysicMaterial("Grass");
+	}
+
+	/// <summary>A terrain trigger across the lanes, from one height to another, at a distance.</summary>
+	static GameObject Trigger(GameObject segment, string name, float z, float bottom, float top, float width = 8, float depth = 1)
+	{
+		return Box(segment, name, TriggerLayer, new Vector3(0, (bottom + top) / 2, z), new Vector3(width, top - bottom, depth), true).gameObject;
+	}
+
+	/// <summary>
+	/// Ground all along, fruit lines in the lanes, a jump arc and a power-up place.
+	/// </summary>
+	static Segment Straight(string name)
+	{
+		Segment segment = Track<Segment>(name, Pattern(Line(10, 30, 1, false)), Pattern(Line(15, 35, 0, false), Line(40, 50, 2, false)), Pattern(Line(20, 34, 1, true)));
+		Ground(segment.gameObject, 0, SegmentLength);
 		PowerUpPlacer place = new PowerUpPlacer();
 		place.lane = 1;
 		place.dist = 45;
 		place.height = 1;
-		spawner.powerUpPlacers = new[] { place };
-		spawner.elementPlacers = new ElementPlacer[0];
-		spawner.packPlacers = new PackPlacer[0];
+		segment.GetComponent<CoinSpawner>().powerUpPlacers = new[] { place };
+		return segment;
+	}
+
+	/// <summary>A low obstacle across the lanes at 30 (jump over it), fruits in a jump arc over it.</summary>
+	static Segment LowObstacle(string name)
+	{
+		Segment segment = Track<Segment>(name, Pattern(Line(26, 38, 1, true)), Pattern(Line(10, 20, 0, false)));
+		Ground(segment.gameObject, 0, SegmentLength);
+		Trigger(segment.gameObject, "obstacleTrigger", 30, -0.5f, 0.8f);
+		return segment;
+	}
+
+	/// <summary>A high obstacle across the lanes at 30 (slide under it), fruits under it.</summary>
+	static Segment HighObstacle(string name)
+	{
+		Segment segment = Track<Segment>(name, Pattern(Line(24, 36, 1, false)));
+		Ground(segment.gameObject, 0, SegmentLength);
+		Trigger(segment.gameObject, "obstacleTrigger", 30, 1f, 3.5f);
+		return segment;
+	}
+
+	/// <summary>A short hole with water from 27 to 33 (jump over it), fruits in a jump arc over it.</summary>
+	static Segment Hole(string name)
+	{
+		Segment segment = Track<Segment>(name, Pattern(Line(22, 34, 1, true)));
+		Ground(segment.gameObject, 0, 27);
+		Ground(segment.gameObject, 33, SegmentLength);
+		Water(Trigger(segment.gameObject, "holeTrigger", 30, -3f, 0.3f, 8, 6));
+		return segment;
+	}
+
+	static void Water(GameObject hole)
+	{
+		hole.GetComponent<BoxCollider>().sharedMaterial = new PhysicMaterial("Water");
+	}
+
+	/// <summary>
+	/// A T fork: the trunk runs 30 to a wall; the left lane turns left and the right lane turns
+	/// right at 25 ("forkIn"), the middle lane hits the wall. "forkOut" lies on each branch past
+	/// the turn.
+	/// </summary>
+	static Fork ForkSegment(string name)
+	{
+		Fork fork = Track<Fork>(name, Pattern(Line(5, 20, 0, false)), Pattern(Line(5, 20, 2, false)));
+		GameObject go = fork.gameObject;
+		fork.spline.knots = new[] { Vector3.zero, new Vector3(0, 0, 30) };
+		fork.splines = new[] { Spline(go, "splineLeft", Vector3.zero, new Vector3(0, 0, 30), new Vector3(-30, 0, 30)), null, Spline(go, "splineRight", Vector3.zero, new Vector3(0, 0, 30), new Vector3(30, 0, 30)) };
+		fork.directions = new[] { Fork.Directions.Left, Fork.Directions.Nothing, Fork.Directions.Right };
+		Box(go, "ground", GroundLayer, new Vector3(0, -0.5f, 17), new Vector3(8, 1, 34), false);
+		Box(go, "ground", GroundLayer, new Vector3(-17, -0.5f, 30), new Vector3(26, 1, 8), false);
+		Box(go, "ground", GroundLayer, new Vector3(17, -0.5f, 30), new Vector3(26, 1, 8), false);
+		Box(go, "forkIn", ForkLayer, new Vector3(0, 1.5f, 25), new Vector3(8, 3, 1), true);
+		Box(go, "forkOut", ForkLayer, new Vector3(-10, 1.5f, 30), new Vector3(1, 3, 8), true);
+		Box(go, "forkOut", ForkLayer, new Vector3(10, 1.5f, 30), new Vector3(1, 3, 8), true);
+		return fork;
+	}
+
+	/// <summary>
+	/// A water hole from 20 to 40 that only the liana of the middle lane crosses: "lianaIn" at 8
+	/// (slow motion), the liana hanging at 18 (jump off before it swings too far), "lianaOut" at 55.
+	/// </summary>
+	static Segment LianaSegment(string name)
+	{
+		Segment segment = Track<Segment>(name, Pattern(Line(8, 16, 1, false)));
+		GameObject go = segment.gameObject;
+		Ground(go, 0, 20);
+		Ground(go, 40, SegmentLength);
+		Water(Trigger(go, "holeTrigger", 30, -3f, 0.3f, 8, 20));
+		Trigger(go, "lianaIn", 8, 0, 3).AddComponent<LianaInTrigger>().lianaLane = 1;
+		Trigger(go, "lianaOut", 55, 0, 6);
+		Liana liana = Trigger(go, "liana", 18, 1.7f, 2.7f, 2).AddComponent<Liana>();
+		liana.pivot = Node("pivot", liana.gameObject).transform;
+		liana.pivot.localPosition = new Vector3(0, 8, 18);
+		liana.anchorPoint = Node("anchorPoint", liana.pivot.gameObject).transform;
+		liana.anchorPoint.localPosition = new Vector3(0, -7, 0);
+		return segment;
+	}
+
+	/// <summary>A tall block in the middle lane at 40: change lane.</summary>
+	static Segment LaneBlock(Segment segment)
+	{
+		segment.GetComponent<CoinSpawner>().coinPatterns = new[] { Pattern(Line(30, 50, 0, false), Line(30, 50, 2, false)) };
+		Ground(segment.gameObject, 0, SegmentLength);
+		Trigger(segment.gameObject, "obstacleTrigger", 40, -0.5f, 3.5f, 2);
+		return segment;
+	}
+
+	/// <summary>The lesson shown when the runner passes 10.</summary>
+	static Segment Tutorial(Segment segment, string textID)
+	{
+		Trigger(segment.gameObject, "tutorialTrigger", 10, 0, 3).AddComponent<TutorialTrigger>().textID = textID;
 		return segment;
 	}
 

@@ -54,8 +54,8 @@ public static partial class Scene
 		UIAchievement achievementRow = Add<UIAchievement>(prefabs, "AchievementRow");
 		achievementRow.nameLabel = Label(achievementRow.gameObject, "name");
 		achievementRow.descriptionLabel = Label(achievementRow.gameObject, "description");
-		Add<UISprite>(achievementRow.gameObject, "icon");
-		Add<UISprite>(achievementRow.gameObject, "background");
+		Add<UISprite>(achievementRow.gameObject, "Icon");
+		Add<UITiledSprite>(achievementRow.gameObject, "Background");
 		ui.achievementsUIState.achievementPrefab = achievementRow.gameObject;
 
 		ui.cashUIState = Screen<CashUIState>(go, "Cash");

@@ -2,8 +2,10 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 
 /// <summary>
-/// Feeds the touch device stand-in (libTouchOverlay): a swipe is one finger moved across the
-/// middle of the screen over a few frames, then lifted.
+/// Feeds the touch device stand-in (libTouchOverlay): a swipe is one finger moved 150 pixels
+/// across the screen over 5 frames, then lifted. `swipe Left` starts in the middle of the
+/// screen, `swipe Left 2` in the middle of race player 2's quarter (its camera), so only that
+/// player's SwipeDetector sees it. Directions are on the screen; a turned view remaps them.
 /// </summary>
 public static class Touch
 {
@@ -12,32 +14,42 @@ public static class Touch
 
 	static int nextId = 1;
 
-	public static bool Swipe(string direction)
+	public static bool Swipe(string arg)
 	{
+		string[] words = arg.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
 		Vector2 move;
-		switch (direction.ToLowerInvariant())
+		switch (words.Length > 0 ? words[0].ToLowerInvariant() : "")
 		{
-			case "up": move = new Vector2(0, -1); break;
-			case "down": move = new Vector2(0, 1); break;
-			case "left": move = new Vector2(-1, 0); break;
-			case "right": move = new Vector2(1, 0); break;
+			case "up": move = new Vector2(0, -150); break;
+			case "down": move = new Vector2(0, 150); break;
+			case "left": move = new Vector2(-150, 0); break;
+			case "right": move = new Vector2(150, 0); break;
 			default: return false;
 		}
-		return Swipe(new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f), move);
+		Rect r = new Rect(0, 0, 1, 1);
+		int player;
+		if (words.Length > 1)
+		{
+			PlayerContainer[] players = ActiveDirector.multi.playerContainers;
+			if (!int.TryParse(words[1], out player) || player < 1 || player > players.Length) return false;
+			r = players[player - 1].playerCamera.camera.rect;
+		}
+		// Camera rects count y from the bottom, the device from the top.
+		Swipe(new Vector2((r.x + r.width / 2) * UnityEngine.Screen.width, (1 - r.y - r.height / 2) * UnityEngine.Screen.height), move);
+		return true;
 	}
 
-	/// <summary>From a point in pixels (top left origin), 300 pixels along move, over 5 frames.</summary>
-	public static bool Swipe(Vector2 from, Vector2 move)
+	/// <summary>One finger from a point in pixels (top left origin) along move, over 5 frames.</summary>
+	public static void Swipe(Vector2 from, Vector2 move)
 	{
 		int id = nextId++;
 		for (int i = 0; i <= 5; i++)
 		{
-			Vector2 p = from + move * (60f * i);
+			Vector2 p = from + move * (i / 5f);
 			SetTouchPoints(1, new[] { (int)(p.x * 100), (int)(p.y * 100), id, (int)(Time.realtimeSinceStartup * 1000) });
 			EngineHost.Step();
 		}
 		SetTouchPoints(0, null);
 		EngineHost.Step();
-		return true;
 	}
 }

@@ -17,6 +17,8 @@ public class Game
 
 	public Game(string prefsFile = null)
 	{
+		// The last scene ends first, so what it saves as it goes lands in its own file.
+		EngineHost.Reset();
 		this.prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 		System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", this.prefsFile);
 		Scene.Build();

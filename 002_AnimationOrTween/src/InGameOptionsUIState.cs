@@ -1,7 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Options screen reached from the pause screen.
+/// The options screen reached from the pause screen; it goes back to the pause.
 /// </summary>
-public class InGameOptionsUIState : UIState {
+public class InGameOptionsUIState : OptionsUIState {
+	protected override UIState backState{
+		get{ return UIManager.instance.pauseUIState; }
+	}
 }

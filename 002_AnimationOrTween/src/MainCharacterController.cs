@@ -272,6 +272,9 @@ public class MainCharacterController : MonoBehaviour
                 gfx.transform.localPosition = new Vector3(0f, 0f, 0f);
                 SendMessage("OnBeginReborn");
                 EnableMagnet();
+                // A race player's screen goes back from Died to running before the run goes on.
+                if (ActiveDirector.is_multi)
+                    player.manager.currentState = player.manager.runningMultiUIState;
                 StartRunning(true);
             }
         }
@@ -2023,7 +2026,11 @@ public class MainCharacterController : MonoBehaviour
         if (ActiveDirector.is_multi)
         {
             if (!_finishLine)
+            {
+                // The player's screen shows Died (DieMulti) while the runner is brought back.
+                player.Die.Invoke();
                 Revive();
+            }
         }
         else if (_reborn)
         {

@@ -159,6 +159,14 @@ public class Player : MonoBehaviour {
         }
     }
 
+    /* The camera rig follows the character once it has moved (its owner's per-frame calls) */
+    void LateUpdate() {
+        if (_mainCharacter) {
+            followCharacterSpline.DoUpdate();
+            followCharacterSpline.mainCameraManager.DoUpdate();
+        }
+    }
+
     public override string ToString () {
         return base.ToString() + " \"" + name + "\"";
     }

@@ -133,6 +133,10 @@ public class StoreManager : MonoBehaviour
             //and it shows a cheesy warning about TypeLoadException
             try {
                 if ( _listingInformation == null ) {
+                    Store.loadListingInformation( ( info, ex ) => {
+                        if ( ex != null ) productListRequestFailed( ex.Message );
+                        else _listingInformation = info;
+                    } );
                 }
             } catch( TypeLoadException TLE )
             {
@@ -164,6 +168,12 @@ public class StoreManager : MonoBehaviour
                 return;
             }
 
+            WSCurrentPurchase = itemID;
+            Store.requestProductPurchase( GetStoreItemInfoFromLocalID( itemID ).metroStoreID, ( result, ex ) => {
+                WSCurrentPurchase = string.Empty;
+                if ( ex != null ) purchaseFailed( ex.Message );
+                else purchasedSuccessCallback( itemID, 1 );
+            } );
         }
     }
     
@@ -177,6 +187,7 @@ public class StoreManager : MonoBehaviour
         if ( forceFakeDebugStore ) {
             FakeConsumePurchase(itemID);
         } else {
+            Store.reportConsumableFulfillment( GetStoreItemInfoFromLocalID( itemID ).metroStoreID, ConsumeCallback );
         }
     }
     
@@ -390,7 +401,7 @@ public class StoreManager : MonoBehaviour
     // new windows store 8.1 vars
 
     Prime31.MetroStore.PurchaseResults WSPurchaseResult;
-    string WSCurrentPurchase;
+    string WSCurrentPurchase = string.Empty;
     Prime31.MetroStore.ListingInformation _listingInformation;
     
     private Action<StoreItem[]> _loadStoreItemsSuccessCallback;

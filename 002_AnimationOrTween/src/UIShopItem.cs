@@ -19,7 +19,8 @@ public class UIShopItem : MonoBehaviour {
 
 	public virtual void FillShopItemFields( ShopItem item ){
 		FillDescription( item );
-		priceLabel.text = MiscManagers.langManager.FormatNumberAccordingToCulture( (int)item.price, "N0" );
+		// At the top level there is no next price (Upgrade's prices may end there).
+		priceLabel.text = item.canBuy ? MiscManagers.langManager.FormatNumberAccordingToCulture( (int)item.price, "N0" ) : Localization.instance.Get( "Max" );
 		levelLabel.text = item.owned + "/" + item.maxOwnable;
 	}
 

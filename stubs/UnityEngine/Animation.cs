@@ -10,15 +10,12 @@ namespace UnityEngine
 	{
 		public string functionName = "", stringParameter = "";
 		public float time, floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	// A clip holds no curves here, only its length (set by whoever builds the clip), wrap mode and events.
 	public sealed class AnimationClip : Object
 	{
 		public float length;
-		public float frameRate = 60;
 		public WrapMode wrapMode;
 		List<AnimationEvent> _events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent evt) { _events.Add(evt); _events.Sort((a, b) => a.time.CompareTo(b.time)); }
@@ -49,7 +46,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -78,7 +75,6 @@ namespace UnityEngine
 		}
 
 		public AnimationState this[string name] { get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; } }
-		public IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -163,8 +159,7 @@ namespace UnityEngine
 					ParameterInfo[] ps = m.GetParameters();
 					if (ps.Length == 0) { Engine.Call(c, m); continue; }
 					Type pt = ps[0].ParameterType;
-					object arg = pt == typeof(string) ? e.stringParameter : pt == typeof(float) ? e.floatParameter : pt == typeof(int) ? e.intParameter
-						: pt == typeof(AnimationEvent) ? (object)e : e.objectReferenceParameter;
+					object arg = pt == typeof(string) ? e.stringParameter : pt == typeof(float) ? e.floatParameter : pt == typeof(AnimationEvent) ? (object)e : null;
 					Engine.Call(c, m, arg);
 				}
 				if (!any) Debug.LogError("AnimationEvent '" + e.functionName + "' has no receiver! Are you missing a component?");

@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return gameObjectRaw.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObjectRaw.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return gameObjectRaw.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObjectRaw.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObjectRaw.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return gameObjectRaw.GetComponentsInChildren<T>(includeInactive); }
@@ -46,8 +45,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return gameObjectRaw.renderer; } }
 		public Camera camera { get { return gameObjectRaw.camera; } }
 		public Collider collider { get { return gameObjectRaw.collider; } }
-		public AudioSource audio { get { return gameObjectRaw.audio; } }
-		public ParticleSystem particleSystem { get { return gameObjectRaw.particleSystem; } }
 	}
 
 	public class Behaviour : Component
@@ -84,7 +81,6 @@ namespace UnityEngine
 		internal Coroutine waitFor;
 		internal int lastFrame = -1;
 		internal bool done;
-		internal string method;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -103,38 +99,20 @@ namespace UnityEngine
 		internal override void DoDisable() { Engine.Call(this, calls.onDisable); }
 		internal override void DoDestroy() { Engine.Call(this, calls.onDestroy); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Callbacks.Find(GetType(), methodName, value == null ? 0 : 1);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new object[] { value }), methodName);
-		}
-		Coroutine StartCoroutine(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (!gameObjectRaw.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}
 			Coroutine c = new Coroutine();
 			c.owner = this;
-			c.method = methodName;
 			c.stack.Push(routine);
 			Engine.coroutines.Add(c);
 			Engine.Advance(c);
 			return c;
 		}
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.method == methodName) c.done = true;
-		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true;
-		}
-
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
@@ -144,8 +122,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
 		public bool IsInvoking() { return Engine.invokes.Exists(i => i.target == this); }
 		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	// The script messages a MonoBehaviour type answers, found once per type by name as Unity does
@@ -169,10 +145,10 @@ namespace UnityEngine
 		}
 
 		// A method with that name taking at most maxArgs arguments (exactly 0 when maxArgs is 0).
-		static readonly Dictionary<string, MethodInfo> found = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> found = new Dictionary<(Type, string, int), MethodInfo>();
 		public static MethodInfo Find(Type type, string name, int maxArgs)
 		{
-			string key = type.FullName + ":" + name + ":" + maxArgs;
+			(Type, string, int) key = (type, name, maxArgs);
 			MethodInfo r;
 			if (found.TryGetValue(key, out r)) return r;
 			for (Type t = type; r == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)

@@ -73,12 +73,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public T[] GetComponents<T>() where T : Component
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components) if (c is T) list.Add((T)c);
-			return list.ToArray();
-		}
 
 		public Component GetComponentInChildren(Type type)
 		{
@@ -118,7 +112,7 @@ namespace UnityEngine
 				int slash = name.IndexOf('/');
 				if (slash > 0 && go.name == name.Substring(0, slash))
 				{
-					Transform t = go.transform.Find(name.Substring(slash + 1));
+					Transform t = go.transform.FindChild(name.Substring(slash + 1));
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 			}
@@ -162,7 +156,5 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 }

@@ -75,7 +75,6 @@ namespace UnityEngine
 				return '\0';
 			}
 		}
-		public void Use() { }
 	}
 
 	public static class GUI

@@ -6,14 +6,12 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public int samples { get; private set; }
-		public int channels { get; private set; }
-		public int frequency { get; private set; }
+		int samples, frequency;
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0; } }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 		{
 			AudioClip c = new AudioClip();
-			c.name = name; c.samples = lengthSamples; c.channels = channels; c.frequency = frequency;
+			c.name = name; c.samples = lengthSamples; c.frequency = frequency;
 			return c;
 		}
 	}
@@ -23,7 +21,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, mute, ignoreListenerVolume, playOnAwake = true;
+		public bool loop, ignoreListenerVolume, playOnAwake = true;
 		[NonSerialized] bool playing;
 		[NonSerialized] double startedAt;
 		[NonSerialized] public AudioClip lastOneShot;
@@ -39,7 +37,6 @@ namespace UnityEngine
 		}
 		public void Play() { if (clip != null) { playing = true; startedAt = Engine.realtime; } }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 		internal override void DoEnable() { if (playOnAwake) Play(); }
@@ -52,17 +49,13 @@ namespace UnityEngine
 		public static bool pause;
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
-	}
+	public class Shader : Object { }
 
 	public class Material : Object
 	{
 		public Shader shader;
 		public Color color = Color.white;
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-		public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
 		internal bool instance;
 	}
 
@@ -114,32 +107,20 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public float emissionRate = 10;
-		public bool enableEmission = true, loop = true, playOnAwake = true;
-		public Color startColor = Color.white;
+		public bool playOnAwake = true;
 		[NonSerialized] bool playing;
-		[NonSerialized] public int emitted;
 
 		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 		public void Play() { playing = true; }
-		public void Play(bool withChildren) { ForTree(withChildren, p => p.playing = true); }
 		public void Stop() { playing = false; }
-		public void Stop(bool withChildren) { ForTree(withChildren, p => p.playing = false); }
-		public void Clear() { emitted = 0; }
-		public void Clear(bool withChildren) { ForTree(withChildren, p => p.emitted = 0); }
-		public void Emit(int count) { emitted += count; }
-		void ForTree(bool withChildren, Action<ParticleSystem> f)
-		{
-			if (!withChildren) { f(this); return; }
-			foreach (ParticleSystem p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) f(p);
-		}
+		public void Clear() { }
 		internal override void DoEnable() { if (playOnAwake) playing = true; }
 	}
 
 	public sealed class Camera : Behaviour
 	{
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public float fieldOfView = 60, depth, nearClipPlane = 0.3f, farClipPlane = 1000, orthographicSize = 5;
+		public float fieldOfView = 60, nearClipPlane = 0.3f, orthographicSize = 5;
 		public bool orthographic;
 
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		[NonSerialized] string _name = "";
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		// Unity's null: a destroyed object equals null and converts to false.
@@ -98,7 +97,6 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
 	// Instantiate's copy of a hierarchy: new components (field initialisers run), serialized fields copied,

@@ -1,10 +1,9 @@
 // Part of the stand-in for the Unity 4 engine: Transform, a real hierarchy with local and world poses.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 localPositionRaw, localScaleRaw = Vector3.one;
 		internal Quaternion localRotationRaw = Quaternion.identity;
@@ -47,7 +46,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPositionRaw; } set { localPositionRaw = value; Changed(); } }
 		public Quaternion localRotation { get { return localRotationRaw; } set { localRotationRaw = value; Changed(); } }
 		public Vector3 localScale { get { return localScaleRaw; } set { localScaleRaw = value; Changed(); } }
-		public Vector3 localEulerAngles { get { return localRotationRaw.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -97,18 +95,11 @@ namespace UnityEngine
 				if (was != gameObjectRaw.activeInHierarchy) Engine.ActiveChanged(gameObjectRaw, !was);
 			}
 		}
-		public Transform root { get { return parentRaw == null ? this : parentRaw.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentRaw) if (t == parent) return true;
-			return false;
-		}
 
 		// Name or path ("a/b/c") of a descendant, inactive ones included.
-		public Transform Find(string name)
+		public Transform FindChild(string name)
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))
@@ -120,36 +111,17 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
 		}
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = localRotationRaw * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			if (relativeTo == Space.Self) localRotation = localRotationRaw * Quaternion.AngleAxis(angle, axis);
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 	}
 }
