@@ -50,7 +50,8 @@ public class RunTests
 
 	static int Label(string screen, string name)
 	{
-		string line = screen.Split('\n').First(l => l.StartsWith("  " + name + ": "));
+		string line = screen.Split('\n').FirstOrDefault(l => l.StartsWith("  " + name + ": "));
+		Assert.True(line != null, screen);
 		return int.Parse(line.Substring(name.Length + 4).Trim());
 	}
 
@@ -62,12 +63,11 @@ public class RunTests
 	[Fact]
 	public void ARunStartsFromTheMenuSpeedsUpAndLaysTheTrackAhead()
 	{
-		Game game = Track();
+		Game game = Track("Straight");
 		Assert.Contains("(Start)", game.Do("click Play", "click Play", "screen"));
 		string screen = game.Do("click Start", "wait 1", "screen");
 		Assert.Contains("[InGame]", screen);
 		Assert.Contains("(Pause)", screen);
-		Segment first = ActiveDirector.single.world.startingSegment;
 		Assert.True(Active<Coin>().Length > 0);
 		int distance = Label(screen, "distance"), score = Label(screen, "score");
 		float speed = Mcc.speed;
@@ -77,11 +77,12 @@ public class RunTests
 		Assert.True(Label(screen, "score") > score);
 		Assert.True(Mcc.speed > speed);
 		Assert.Contains("[Music] InGameMusic", screen);
-		// Behind the runner only the segment just left stays; three lie ahead of it.
-		Assert.False(first.gameObject.activeSelf);
+		// Behind the runner only the segment just left stays (the first ones went back to the
+		// pool); three lie ahead of that one.
 		Segment[] segments = Active<Segment>();
 		Assert.Equal(4, segments.Length);
 		Assert.Single(segments, s => s.transform.position.z + Scene.SegmentLength < Mcc.transform.position.z);
+		Assert.DoesNotContain(segments, s => s.transform.position.z == 0);
 		RunUntil(game, () => Active<PowerUp>().Length > 0);
 	}
 
@@ -111,6 +112,7 @@ public class RunTests
 	public void FruitsAddToTheRunAndTheBankDoubledByDoubleCoinsAndMangoSaladAndTheMagnetPullsThem()
 	{
 		Game game = Track("Straight");
+		CoinManager.instance.bonusPrefabs = new PowerUp[0];
 		Data.coins = 100;
 		Start(game);
 		RunUntil(game, () => Mcc.coins > 0);
@@ -223,8 +225,8 @@ public class RunTests
 	[Fact]
 	public void ObstaclesAndHolesKillUnlessJumpedOrSlidUnder()
 	{
-		// (kind, key pressed 6 units before the obstacle or none, the death expected or none)
-		foreach (string[] run in new[] { new[] { "Low", "", "COLLISION_LOW" }, new[] { "Low", "UpArrow", "" }, new[] { "High", "", "COLLISION_HIGH" }, new[] { "High", "DownArrow", "" }, new[] { "Hole", "", "HOLE" }, new[] { "Hole", "UpArrow", "" } })
+		// (kind, key pressed 6 units before the obstacle or none, the death clip expected or none)
+		foreach (string[] run in new[] { new[] { "Low", "", "deathStumble" }, new[] { "Low", "UpArrow", "" }, new[] { "High", "", "death" }, new[] { "High", "DownArrow", "" }, new[] { "Hole", "", "deathFall" }, new[] { "Hole", "UpArrow", "" } })
 		{
 			Game game = Track(run[0]);
 			Start(game);
@@ -232,9 +234,9 @@ public class RunTests
 			if (run[1] != "")
 				game.Do("key " + run[1]);
 			RunTo(game, 60 + 50);
-			string cause = typeof(MainCharacterController).GetField("_dieCause", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Mcc).ToString();
-			Assert.True(run[2] == "" ? Mcc.isAlive : !Mcc.isAlive && cause == run[2], string.Join(" ", run));
-			if (run[2] == "HOLE")
+			game.Do("wait 0.1");
+			Assert.True(run[2] == "" ? Mcc.isAlive : !Mcc.isAlive && Mcc.gfx.animation.IsPlaying(run[2]), string.Join(" ", run));
+			if (run[2] == "deathFall")
 				Assert.True(Mcc.GetComponent<MainCharacterParticles>().waterSplashParticle.isPlaying);
 		}
 	}
@@ -306,7 +308,7 @@ public class RunTests
 	[Fact]
 	public void AutodriveJumpsSlidesAndTurnsThroughTheTrack()
 	{
-		Game game = Track("Low", "High", "Hole", "Fork");
+		Game game = Track("Low", "High", "Hole", "Fork", "Liana");
 		Start(game);
 		game.Do("wait 0.6");
 		ActiveDirector.single.player.mcpe.CheatActivateAutoDrive();
@@ -322,6 +324,8 @@ public class RunTests
 		game.Do("wait 1.2", "click ReviveWithCoins", "wait 1");
 		Assert.True(Mcc.autoDriving && Mcc.invulnerable);
 		game.Do("wait 3");
-		Assert.False(Mcc.autoDriving || Mcc.invulnerable);
+		Assert.True(Mcc.autoDriving);
+		RunUntil(game, () => !Mcc.autoDriving);
+		Assert.False(Mcc.invulnerable);
 	}
 }

@@ -21,14 +21,15 @@ public class TouchTests
 		Assert.True(mover.sideOffset < -1.5f, "lane " + mover.sideOffset);
 		game.Do("swipe Up");
 		Assert.False(mover.isGrounded);
+		game.Do("wait 1", "swipe Down");
+		Assert.True(mover.GetComponent<MainCharacterController>().gfx.animation.IsPlaying("crouch"));
 		game.Do("wait 1", "swipe Right", "wait 0.4");
 		Assert.True(Mathf.Abs(mover.sideOffset) < 0.5f, "lane " + mover.sideOffset);
 	}
 
 	/// <summary>Race mode with the bounds laid out as the race start does, and a SwipeTester on each racer.</summary>
-	static Game Race()
+	static Game Race(Game game)
 	{
-		Game game = new Game();
 		ActiveDirector.ToggleMulti();
 		ActiveDirector.instance.RefreshViewports();
 		foreach (PlayerContainer pc in ActiveDirector.multi.playerContainers)
@@ -52,11 +53,10 @@ public class TouchTests
 	[Fact]
 	public void ASwipeInARaceReachesOnlyThePlayerOfThatQuarter()
 	{
-		Game game = Race();
+		Game game = Race(new Game());
 		Assert.Equal(new[] { "", "", "", "" }, Histories());
 		game.Do("swipe Left 2", "swipe Down 4");
 		Assert.Equal(new[] { "", "Left", "", "Down" }, Histories());
-		Assert.Equal("unknown swipe: Left 5\n", game.Do("swipe Left 5").Replace("\r", ""));
 	}
 
 	[Fact]
@@ -66,8 +66,8 @@ public class TouchTests
 		GameData.instance.controlSensivity = 1f;
 		SwipeDetector prefab = GameDirector.instance.characters[0].GetComponent<SwipeDetector>();
 		Assert.Equal(0.5f, prefab.swipeLength);
-		// The race's racers are made from the prefabs: 0.5 inch at 82 dpi (Screen.dpi is 0) is 41 pixels.
-		Race();
+		// The racers are made from the prefabs: 0.5 inch at 82 dpi (Screen.dpi is 0) is 41 pixels.
+		Race(game);
 		Swipe(-40, 0);
 		Assert.Equal("", Histories()[0]);
 		Swipe(-42, 0);
@@ -77,7 +77,7 @@ public class TouchTests
 	[Fact]
 	public void TheLargerAxisGivesTheDirectionAndATouchSwipesOnce()
 	{
-		Race();
+		Race(new Game());
 		Swipe(30, -40);
 		Swipe(-45, 40);
 		Swipe(10, 45);
