@@ -162,7 +162,6 @@ public static partial class Scene
 		{
 			coins.bonusPrefabs[i] = Item<PowerUp>(powerUpTypes[i].ToString(), CoinLayer);
 			coins.bonusPrefabs[i].type = powerUpTypes[i];
-			coins.bonusPrefabs[i].gameObject.AddComponent<PowerUpPickup>();
 		}
 		coins.elementPrefabs = new Element[0];
 		coins.packPrefabs = new Pack[0];

@@ -38,4 +38,21 @@ public class PowerUp : MonoBehaviour
 		_gfx.SetActive(false);
 	}
 
+	// Picked up by the character's CoinCollector: counted for the run, and its effect started.
+	void OnTriggerEnter(Collider other)
+	{
+		if (!_gfx.activeSelf || !other.CompareTag("CoinCollector"))
+			return;
+		MainCharacterPowerUpEffects effects = other.transform.parent.GetComponent<MainCharacterPowerUpEffects>();
+		OnCollect();
+		effects.GetComponent<MainCharacterController>().CollectPowerUp(1);
+		switch (type)
+		{
+			case Types.Shield: effects.ActivateShield(); break;
+			case Types.Magnet: effects.ActivateMagnet(); break;
+			case Types.DoublesCoins: effects.ActvateDoubleCoins(); break;
+			case Types.Burst: effects.ActivateBurst(false); break;
+		}
+	}
+
 }
