@@ -10,7 +10,7 @@ public static partial class Scene
 	{
 		GameObject pause = ui.pauseUIState.gameObject;
 		Label(pause, "title", "Paused");
-		Buttons(pause, "Resume", "Options");
+		ScreenButtons(pause, "Resume", "Options");
 		ui.resumeGameCountdownUIState.countdownLabel = Label(ui.resumeGameCountdownUIState.gameObject, "countdown");
 		OptionsScreen(ui.optionsUIState);
 		OptionsScreen(ui.inGameOptionsUIState);
@@ -21,8 +21,9 @@ public static partial class Scene
 		shop.grid = Add<UIGrid>(shop.gameObject, "grid");
 		shop.grid.arrangement = UIGrid.Arrangement.Vertical;
 		shop.uiShopItemPrefab = ShopRow<UIShopItem>("ShopRow");
-		Buttons(shop.gameObject, "Cash", "Back");
-		// The badge counting what the coins can buy sits on the buttons that lead to the shop.
+		ScreenButtons(shop.gameObject, "Cash", "Back");
+		// The badge counting what the coins can buy sits on the buttons that lead to the shop; it
+		// hides itself at zero, and the button shows it again each time its screen opens.
 		foreach (UIState screen in new UIState[] { ui.singleMenuUIState, ui.preGameUIState, ui.postGameUIState })
 		{
 			Transform shopButton = screen.transform.FindChild("Shop");
@@ -30,6 +31,7 @@ public static partial class Scene
 			UIBuyableCounter badge = Add<UIBuyableCounter>(shopButton.gameObject, "buyable");
 			badge.whatToShow = UIBuyableCounter.BuyableType.SumOfBoth;
 			badge.label = badge.gameObject.AddComponent<UILabel>();
+			shopButton.gameObject.AddComponent<ShowOnEnable>().target = badge.gameObject;
 		}
 
 		CharacterSelectionUIState characters = ui.characterSelectionUIState;
@@ -39,26 +41,26 @@ public static partial class Scene
 		characters.nameLabel = Label(c, "name");
 		characters.stateLabel = Label(c, "state");
 		characters.priceLabel = Label(c, "price");
-		Buttons(c, "Prev", "Next");
+		ScreenButtons(c, "Prev", "Next");
 		characters.unlockButton = Button(c, "Unlock", c, "UnlockButtonPressed");
 		characters.selectButton = Button(c, "Select", c, "SelectButtonPressed");
-		Buttons(c, "Back");
+		ScreenButtons(c, "Back");
 
 		GameObject cash = ui.cashUIState.gameObject;
 		Label(cash, "title", "Mango store");
-		Buttons(cash, "Cheat", "Back");
+		ScreenButtons(cash, "Cheat", "Back");
 		// GameData tells bought packs from characters by the coin store's list.
 		root.transform.FindChild("GameData").GetComponent<GameData>().cashPanel = cash;
 
 		GameObject social = ui.socialUIState.gameObject;
 		Label(social, "title", "Social");
 		ui.socialUIState.multiplierLabel = Label(social, "scoreMultiplier");
-		Buttons(social, "Achievements", "Stats", "Back");
-		Buttons(ui.achievementsUIState.gameObject, "Back");
-		Buttons(ui.statsUIState.gameObject, "Back");
+		ScreenButtons(social, "Achievements", "Stats", "Back");
+		ScreenButtons(ui.achievementsUIState.gameObject, "Back");
+		ScreenButtons(ui.statsUIState.gameObject, "Back");
 
 		Label(ui.creditsUIState.gameObject, "title", "Credits");
-		Buttons(ui.creditsUIState.gameObject, "Back");
+		ScreenButtons(ui.creditsUIState.gameObject, "Back");
 
 		Button(ui.messageUI.gameObject, "Ok", ui.messageUI.gameObject, "OkButtonPressed");
 	}
@@ -71,13 +73,20 @@ public static partial class Scene
 		options.soundLabel = Label(go, "sound");
 		options.sensitivityLabel = Label(go, "sensitivity");
 		options.rotationLabel = Label(go, "rotation");
-		Buttons(go, "Music", "Sound", "Sensitivity", "Rotation", "Back");
+		ScreenButtons(go, "Music", "Sound", "Sensitivity", "Rotation", "Back");
 	}
+}
 
-	/// <summary>Buttons sending NAMEButtonPressed to their screen.</summary>
-	static void Buttons(GameObject screen, params string[] names)
+/// <summary>
+/// The host's part: shows target each time this object is enabled (the buyable badge hides itself
+/// at zero and, as its class says, reappears only when enabled again).
+/// </summary>
+public class ShowOnEnable : MonoBehaviour
+{
+	public GameObject target;
+
+	void OnEnable()
 	{
-		foreach (string name in names)
-			Button(screen, name, screen, name + "ButtonPressed");
+		target.SetActive(true);
 	}
 }

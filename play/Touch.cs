@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Feeds the touch device stand-in (libTouchOverlay): a swipe is one finger moved 150 pixels
-/// across the screen over 5 frames, then lifted. `swipe Left` starts in the middle of the
-/// screen, `swipe Left 2` in the middle of race player 2's quarter (its camera), so only that
-/// player's SwipeDetector sees it. Directions are on the screen; a turned view remaps them.
+/// across the screen over 5 frames, then lifted. It starts in the middle of the first player's
+/// view (its camera): the middle of the screen in a run, player 1's quarter in a race, so only
+/// that player's SwipeDetector sees it. Directions are on the screen; a turned view remaps them.
 /// </summary>
 public static class Touch
 {
@@ -16,9 +16,8 @@ public static class Touch
 
 	public static bool Swipe(string arg)
 	{
-		string[] words = arg.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
 		Vector2 move;
-		switch (words.Length > 0 ? words[0].ToLowerInvariant() : "")
+		switch (arg.ToLowerInvariant())
 		{
 			case "up": move = new Vector2(0, -150); break;
 			case "down": move = new Vector2(0, 150); break;
@@ -26,14 +25,7 @@ public static class Touch
 			case "right": move = new Vector2(150, 0); break;
 			default: return false;
 		}
-		Rect r = new Rect(0, 0, 1, 1);
-		int player;
-		if (words.Length > 1)
-		{
-			PlayerContainer[] players = ActiveDirector.multi.playerContainers;
-			if (!int.TryParse(words[1], out player) || player < 1 || player > players.Length) return false;
-			r = players[player - 1].playerCamera.camera.rect;
-		}
+		Rect r = ActiveDirector.director.playerContainers[0].playerCamera.camera.rect;
 		// Camera rects count y from the bottom, the device from the top.
 		Swipe(new Vector2((r.x + r.width / 2) * UnityEngine.Screen.width, (1 - r.y - r.height / 2) * UnityEngine.Screen.height), move);
 		return true;

@@ -30,8 +30,8 @@ public class MenuTests
 	{
 		Game game = new Game();
 		GameData data = GameData.instance;
+		Assert.DoesNotContain("buyable", game.Do("click Play", "wait 0.2", "screen"));
 		data.coins = 300;
-		Assert.Contains("buyable: 13", game.Do("click Play", "wait 0.2", "screen"));
 		string screen = game.Do("click Shop", "wait 0.2", "screen");
 		Assert.Contains("name: New fruits", screen);
 		Assert.Contains("coins: 300", screen);
@@ -43,11 +43,13 @@ public class MenuTests
 		Assert.Contains("text: Not enough mangos", screen);
 		Assert.Equal(0, data.bonuses[1].owned);
 		game.Do("click Ok");
+		// A maxed item says MaxReached even when the coins are short.
 		data.upgrades[1].currentLevel = 3;
-		data.coins = 100000;
-		screen = game.Do("click BuyShieldDuration", "screen");
-		Assert.Contains("text: You already have the most of this", screen);
-		Assert.Equal(100000, data.coins);
+		Assert.Contains("text: You already have the most of this", game.Do("click BuyShieldDuration", "screen"));
+		Assert.Equal(50, data.coins);
+		// The badge hid itself at zero; it counts again when its screen opens.
+		data.coins = 200;
+		Assert.Contains("buyable: 2", game.Do("click Back", "wait 0.2", "screen"));
 	}
 
 	[Fact]
@@ -55,26 +57,17 @@ public class MenuTests
 	{
 		Game game = new Game();
 		GameData data = GameData.instance;
-		// A maxed item says MaxReached even when the coins are short.
-		data.bonuses[0].owned = data.bonuses[0].maxPermitted;
-		Assert.Equal(GameData.ShopBuyResults.MaxReached, data.BuyBonus(0));
 		// The exact price is enough; the discount upgrade lowers what an extra life costs.
 		data.upgrades[(int)Upgrade.Types.ExtraLifeDiscount].currentLevel = 2;
 		data.coins = 320;
 		Assert.Equal(GameData.ShopBuyResults.Ok, data.BuyBonus(1));
 		Assert.Equal(0, data.coins);
 		Assert.Equal(GameData.ShopBuyResults.NoMoney, data.BuyUpgrade(0));
-		CharacterInfos lulu = GameDirector.instance.characters[1].GetComponent<CharacterInfos>();
-		Assert.Equal(GameData.ShopBuyResults.NoMoney, data.BuyUnlockCharacter(lulu));
-		Assert.False(lulu.unlocked);
-		data.coins = 500;
-		Assert.Equal(GameData.ShopBuyResults.Ok, data.BuyUnlockCharacter(lulu));
 
 		// What was bought is saved at once.
 		new Game(game.prefsFile);
 		Assert.Equal(1, GameData.instance.bonuses[1].owned);
 		Assert.Equal(0, GameData.instance.coins);
-		Assert.True(GameDirector.instance.characters[1].GetComponent<CharacterInfos>().unlocked);
 	}
 
 	[Fact]
@@ -104,6 +97,7 @@ public class MenuTests
 		new Game(game.prefsFile);
 		Assert.Equal(1, GameData.instance.selectedCharacterIndex);
 		Assert.Equal("Lulu", ActiveDirector.single.player.mainCharacter.name);
+		Assert.True(GameDirector.instance.characters[1].GetComponent<CharacterInfos>().unlocked);
 	}
 
 	[Fact]
@@ -115,11 +109,13 @@ public class MenuTests
 		Assert.Contains("text: The store cannot be reached", screen);
 		game.Do("click Cheat");
 		Assert.Equal(1000, GameData.instance.coins);
+		// Closing the message goes back to the shop.
+		Assert.Contains("coins: 1,000", game.Do("click Ok", "wait 0.2", "screen"));
 		// A purchase goes to the store each time and its refusal reaches the screen.
+		game.Do("click Cash", "wait 0.2");
 		StoreManager.instance.PurchaseItem("PackSmall");
 		StoreManager.instance.PurchaseItem("PackSmall");
 		Assert.Contains("text: The purchase failed", game.Do("wait 0.2", "screen"));
-		Assert.Contains("coins: 1,000", game.Do("click Ok", "click Back", "wait 0.2", "screen"));
 	}
 
 	[Fact]

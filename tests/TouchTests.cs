@@ -50,13 +50,13 @@ public class TouchTests
 		Touch.Swipe(new Vector2(256, 576), new Vector2(x, y));
 	}
 
+	/// <summary>The runner's swipe is in player 1's quarter; the others ignore a touch outside their bounds.</summary>
 	[Fact]
 	public void ASwipeInARaceReachesOnlyThePlayerOfThatQuarter()
 	{
 		Game game = Race(new Game());
-		Assert.Equal(new[] { "", "", "", "" }, Histories());
-		game.Do("swipe Left 2", "swipe Down 4");
-		Assert.Equal(new[] { "", "Left", "", "Down" }, Histories());
+		game.Do("swipe Left");
+		Assert.Equal(new[] { "Left", "", "", "" }, Histories());
 	}
 
 	[Fact]

@@ -3,12 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Character screen: browses GameDirector.characters, unlocks the one shown (with coins, or through
 /// the store where it sells for real money) and selects an unlocked one, which the single player
-/// wears from now on and which is saved. Whoever opens it may set where its back button leads (the
-/// single menu when none is set).
+/// wears from now on and which is saved.
 /// </summary>
 public class CharacterSelectionUIState : UIState {
-	[HideInInspector]
-	public UIState uiToGoWhenBackIsPressed;
 	public UILabel nameLabel;
 	public UILabel stateLabel;
 	public UILabel priceLabel;
@@ -52,10 +49,7 @@ public class CharacterSelectionUIState : UIState {
 	}
 
 	public void BackButtonPressed( GameObject btn ){
-		if( uiToGoWhenBackIsPressed == null )
-			UIManager.instance.currentState = UIManager.instance.singleMenuUIState;
-		else
-			UIManager.instance.currentState = uiToGoWhenBackIsPressed;
+		UIManager.instance.currentState = UIManager.instance.singleMenuUIState;
 	}
 
 	CharacterInfos shown{

@@ -2,12 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Shop screen for upgrades and bonuses: one row each (name, level or stock, price) bought with
-/// coins through GameData; a refusal (NoMoney, MaxReached) is shown in the message pop-up. Whoever
-/// opens the shop may set where its back button leads (the single menu when none is set).
+/// coins through GameData; a refusal (NoMoney, MaxReached) is shown in the message pop-up.
 /// </summary>
 public class ShopUIState : UIState {
-	[HideInInspector]
-	public UIState uiToGoWhenBackIsPressed;
 	public UIGrid grid;
 	public GameObject uiShopItemPrefab;
 	public UILabel coinsLabel;
@@ -38,10 +35,7 @@ public class ShopUIState : UIState {
 	}
 
 	public void BackButtonPressed( GameObject btn ){
-		if( uiToGoWhenBackIsPressed == null )
-			UIManager.instance.currentState = UIManager.instance.singleMenuUIState;
-		else
-			UIManager.instance.currentState = uiToGoWhenBackIsPressed;
+		UIManager.instance.currentState = UIManager.instance.singleMenuUIState;
 	}
 
 	void Bought( GameData.ShopBuyResults result ){
