@@ -207,7 +207,8 @@ public static partial class Scene
 
 	/// <summary>
 	/// Packs across the three lanes and a fast and a slow element on each segment; the finish line
-	/// (on only in the race) halfway along the environment's last segment.
+	/// (on only in the race) halfway along the environment's last segment, 10 high: the runner's
+	/// trigger sweep is at eye height, above 3 in a jump or still hanging on a liana.
 	/// </summary>
 	static partial void RaceEnvironment(Environment environment)
 	{
@@ -218,11 +219,11 @@ public static partial class Scene
 		float half = last.spline.length / 2;
 		GameObject finish = Node("finishLine", last.gameObject);
 		finish.layer = TriggerLayer;
-		finish.transform.position = last.spline.GetPoint(half) + Vector3.up * 1.5f;
+		finish.transform.position = last.spline.GetPoint(half) + Vector3.up * 5f;
 		finish.transform.rotation = Quaternion.LookRotation(last.spline.GetTangent(half));
 		BoxCollider box = finish.AddComponent<BoxCollider>();
 		box.isTrigger = true;
-		box.size = new Vector3(10, 3, 0.5f);
+		box.size = new Vector3(10, 10, 0.5f);
 	}
 
 	static void RacePlaces(Segment segment)
