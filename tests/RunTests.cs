@@ -77,6 +77,7 @@ public class RunTests
 		Assert.True(Label(screen, "score") > score);
 		Assert.True(Mcc.speed > speed);
 		Assert.Contains("[Music] InGameMusic", screen);
+		Assert.Equal(Mcc.transform.position, ActiveDirector.single.player.followCharacterSpline.transform.position);
 		// Behind the runner only the segment just left stays (the first ones went back to the
 		// pool); three lie ahead of that one.
 		Segment[] segments = Active<Segment>();
@@ -199,7 +200,12 @@ public class RunTests
 		Assert.Equal(price, Label(screen, "price"));
 		Assert.Contains("[InGame]", game.Do("click ReviveWithCoins", "wait 0.5", "screen"));
 		Assert.Equal(1000 + Mcc.coins - price, Data.coins);
-		Assert.True(Mcc.isAlive);
+		// Revived, the runner autodrives, invulnerable, for REBORN_AUTODRIVE_TIME seconds.
+		Assert.True(Mcc.isAlive && Mcc.autoDriving && Mcc.invulnerable);
+		game.Do("wait 2");
+		Assert.True(Mcc.autoDriving);
+		RunUntil(game, () => !Mcc.autoDriving);
+		Assert.False(Mcc.invulnerable);
 
 		RunUntil(game, () => !Mcc.isAlive);
 		screen = game.Do("wait 1.2", "screen");
@@ -316,16 +322,5 @@ public class RunTests
 		Assert.True(Mcc.isAlive);
 		Assert.False(Mcc.invulnerable);
 		Assert.True(Mcc.jumps > 0 && Mcc.slides > 0);
-		// After a revive the runner autodrives, invulnerable, for REBORN_AUTODRIVE_TIME seconds.
-		game = Track("Low");
-		Data.coins = 1000;
-		Start(game);
-		RunUntil(game, () => !Mcc.isAlive);
-		game.Do("wait 1.2", "click ReviveWithCoins", "wait 1");
-		Assert.True(Mcc.autoDriving && Mcc.invulnerable);
-		game.Do("wait 3");
-		Assert.True(Mcc.autoDriving);
-		RunUntil(game, () => !Mcc.autoDriving);
-		Assert.False(Mcc.invulnerable);
 	}
 }
