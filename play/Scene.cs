@@ -98,6 +98,13 @@ public static partial class Scene
 		return go;
 	}
 
+	/// <summary>Buttons sending NAMEButtonPressed to their screen.</summary>
+	static void ScreenButtons(GameObject screen, params string[] names)
+	{
+		foreach (string name in names)
+			Button(screen, name, screen, name + "ButtonPressed");
+	}
+
 	public static AudioClip Sound(string name, float seconds = 0.5f)
 	{
 		return AudioClip.Create(name, (int)(seconds * 100), 1, 100, false, false);

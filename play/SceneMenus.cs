@@ -62,7 +62,7 @@ public static partial class Scene
 		Label(ui.creditsUIState.gameObject, "title", "Credits");
 		ScreenButtons(ui.creditsUIState.gameObject, "Back");
 
-		Button(ui.messageUI.gameObject, "Ok", ui.messageUI.gameObject, "OkButtonPressed");
+		ScreenButtons(ui.messageUI.gameObject, "Ok");
 	}
 
 	static void OptionsScreen(OptionsUIState options)

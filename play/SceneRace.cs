@@ -155,9 +155,9 @@ public static partial class Scene
 		EffectLightningBolt bolt = RaceEffect<EffectLightningBolt>("LightningBolt");
 		bolt.radius = 10;
 		Bullet coconut = Item<Bullet>("Coconut", CoinLayer);
-		Pack mimic = RacePack("MimicPack");
+		Pack mimic = Item<Pack>("MimicPack", CoinLayer);
 		mimic.contents = new PackContent[] { Content<PackBomb>(mimic, "Bomb", PackContent.AvailableFor.ANYONE, bomb) };
-		Pack pack = RacePack("Pack");
+		Pack pack = Item<Pack>("Pack", CoinLayer);
 		pack.contents = new PackContent[]
 		{
 			Content<PackBomb>(pack, "Bomb", PackContent.AvailableFor.NO_LAST, bomb),
@@ -189,11 +189,6 @@ public static partial class Scene
 		return effect;
 	}
 
-	static Pack RacePack(string name)
-	{
-		return Item<Pack>(name, CoinLayer);
-	}
-
 	static T Content<T>(Pack pack, string name, PackContent.AvailableFor availableFor, MetaItem spawns) where T : PackContent
 	{
 		T content = Add<T>(pack.gameObject, name);
@@ -216,14 +211,7 @@ public static partial class Scene
 			RacePlaces(segment);
 		Segment last = environment.lastSegment;
 		RacePlaces(last);
-		float half = last.spline.length / 2;
-		GameObject finish = Node("finishLine", last.gameObject);
-		finish.layer = TriggerLayer;
-		finish.transform.position = last.spline.GetPoint(half) + Vector3.up * 5f;
-		finish.transform.rotation = Quaternion.LookRotation(last.spline.GetTangent(half));
-		BoxCollider box = finish.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(10, 10, 0.5f);
+		Trigger(last.gameObject, "finishLine", SegmentLength / 2, 0, 10, 10, 0.5f);
 	}
 
 	static void RacePlaces(Segment segment)

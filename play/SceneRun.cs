@@ -59,13 +59,6 @@ public static partial class Scene
 		ScreenButtons(post, "Back", "Shop");
 	}
 
-	/// <summary>Buttons sending NAMEButtonPressed to their screen.</summary>
-	static void ScreenButtons(GameObject screen, params string[] names)
-	{
-		foreach (string name in names)
-			Button(screen, name, screen, name + "ButtonPressed");
-	}
-
 	/// <summary>The bank's fruit counter on a screen.</summary>
 	static void Fruits(GameObject screen)
 	{

@@ -15,8 +15,7 @@ public static partial class Scene
 		ui.mainMenuUIState = Screen<MainMenuUIState>(go, "MainMenu");
 		GameObject mainMenu = ui.mainMenuUIState.gameObject;
 		Label(mainMenu, "title", "Main menu");
-		foreach (string button in new[] { "Play", "Multiplayer", "Options", "Social", "Credits" })
-			Button(mainMenu, button, mainMenu, button + "ButtonPressed");
+		ScreenButtons(mainMenu, "Play", "Multiplayer", "Options", "Social", "Credits");
 		ui.singleMenuUIState = Screen<SingleMenuUIState>(go, "SingleMenu");
 		ui.preGameUIState = Screen<PreGameUIState>(go, "PreGame");
 		ui.inGameUIState = Screen<InGameUIState>(go, "InGame");

@@ -23,12 +23,6 @@ public class Segment : MonoBehaviour
 	private bool _used;
 	private List<GameObject> _despawnObjects = new List<GameObject>();
 
-	protected virtual void Awake()
-	{
-		if (spline == null)
-			spline = transform.FindChild("spline").GetComponent<MegaShape>();
-	}
-
 	/// <summary>
 	/// A segment taken from the pool starts afresh.
 	/// </summary>

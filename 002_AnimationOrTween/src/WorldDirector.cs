@@ -120,9 +120,8 @@ public class WorldDirector : MonoBehaviour
 		}
 		// The prefab's spline start, in the prefab's own space, is turned (about the vertical) and
 		// moved onto the end of the track.
-		MegaShape shape = (prefab.spline != null) ? prefab.spline : prefab.transform.FindChild("spline").GetComponent<MegaShape>();
-		Vector3 start = prefab.transform.InverseTransformPoint(shape.GetPoint(0f));
-		Vector3 startHeading = prefab.transform.InverseTransformDirection(shape.GetTangent(0f));
+		Vector3 start = prefab.transform.InverseTransformPoint(prefab.spline.GetPoint(0f));
+		Vector3 startHeading = prefab.transform.InverseTransformDirection(prefab.spline.GetTangent(0f));
 		Quaternion rotation = Quaternion.LookRotation(Flat(heading)) * Quaternion.Inverse(Quaternion.LookRotation(Flat(startHeading)));
 		Vector3 position = end - rotation * start;
 
