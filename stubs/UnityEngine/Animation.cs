@@ -39,11 +39,6 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		public AnimationClip clip { get { return clipRaw; } }
 		public float length { get { return clipRaw.length; } }
-		public float normalizedTime
-		{
-			get { return clipRaw.length > 0 ? time / clipRaw.length : 1; }
-			set { time = value * clipRaw.length; }
-		}
 	}
 
 	public sealed class Animation : Behaviour
@@ -82,8 +77,6 @@ namespace UnityEngine
 			clips.Add(clip); clipNames.Add(newName);
 			if (states != null) MakeState(clip, newName);
 		}
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clipRaw : null; }
-		public int GetClipCount() { return States.Count; }
 
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }

@@ -19,7 +19,6 @@ namespace UnityEngine
 			do Engine.Step(); while (Engine.realtime < end);
 		}
 		public static void PressKey(KeyCode key) { Input.Press(key); }
-		public static void SetKey(KeyCode key, bool held) { Input.Hold(key, held); }
 		public static List<string> guiLabels { get { return GUI.labels; } }
 		public static IEnumerable<GameObject> AllGameObjects()
 		{

@@ -5,31 +5,21 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		static HashSet<KeyCode> hold = new HashSet<KeyCode>(), press = new HashSet<KeyCode>();
+		static HashSet<KeyCode> press = new HashSet<KeyCode>();
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly List<KeyCode> fed = new List<KeyCode>();
 		internal static readonly List<Event> events = new List<Event>();
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		internal static void Press(KeyCode key) { if (key != KeyCode.None) { press.Add(key); fed.Add(key); } }
-		internal static void Hold(KeyCode key, bool value)
-		{
-			if (key == KeyCode.None) return;
-			if (value && hold.Add(key)) fed.Add(key);
-			if (!value) hold.Remove(key);
-		}
 
 		// A pressed key is down (and held) for one frame and up the frame after.
 		internal static void BeginFrame()
 		{
 			HashSet<KeyCode> prev = held;
-			held = new HashSet<KeyCode>(hold);
-			held.UnionWith(press);
+			held = new HashSet<KeyCode>(press);
 			down = new HashSet<KeyCode>(press);
-			foreach (KeyCode k in held) if (!prev.Contains(k)) down.Add(k);
 			up = new HashSet<KeyCode>(prev);
 			up.ExceptWith(held);
 			press.Clear();
@@ -40,7 +30,7 @@ namespace UnityEngine
 		}
 		internal static void Clear()
 		{
-			hold.Clear(); press.Clear(); held.Clear(); down.Clear(); up.Clear(); fed.Clear(); events.Clear();
+			press.Clear(); held.Clear(); down.Clear(); up.Clear(); fed.Clear(); events.Clear();
 		}
 	}
 
