@@ -6,7 +6,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> press = new HashSet<KeyCode>();
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly List<KeyCode> fed = new List<KeyCode>();
 		internal static readonly List<Event> events = new List<Event>();
 
@@ -14,14 +14,12 @@ namespace UnityEngine
 
 		internal static void Press(KeyCode key) { if (key != KeyCode.None) { press.Add(key); fed.Add(key); } }
 
-		// A pressed key is down (and held) for one frame and up the frame after.
+		// A pressed key is down for one frame and up the frame after.
 		internal static void BeginFrame()
 		{
-			HashSet<KeyCode> prev = held;
-			held = new HashSet<KeyCode>(press);
+			up = new HashSet<KeyCode>(down);
 			down = new HashSet<KeyCode>(press);
-			up = new HashSet<KeyCode>(prev);
-			up.ExceptWith(held);
+			up.ExceptWith(down);
 			press.Clear();
 			events.Clear();
 			foreach (KeyCode k in fed) events.Add(new Event(EventType.KeyDown, k));
@@ -30,7 +28,7 @@ namespace UnityEngine
 		}
 		internal static void Clear()
 		{
-			press.Clear(); held.Clear(); down.Clear(); up.Clear(); fed.Clear(); events.Clear();
+			press.Clear(); down.Clear(); up.Clear(); fed.Clear(); events.Clear();
 		}
 	}
 
