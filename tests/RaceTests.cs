@@ -67,7 +67,8 @@ public class RaceTests
 	public void PlayersJoinATakenCharacterCannotBeChosenAndTheCountdownForcesTheStart()
 	{
 		Game game = Lobby();
-		game.Do("click RaceStart", Fire(0), Fire(1), Fire(1), "key D", "wait 1.2", Fire(0));
+		// Player 1's second right press comes during the swap animation and is ignored.
+		game.Do("click RaceStart", Fire(0), Fire(1), Fire(1), "key D", "key D", "wait 1.2", Fire(0));
 		string screen = game.Screen();
 		Assert.Contains("[Player1 / Select]", screen);
 		Assert.Contains("selectChar: <taken>", screen);
@@ -216,7 +217,7 @@ public class RaceTests
 	[Fact]
 	public void PackAvailabilityAndUse()
 	{
-		Race();
+		Game game = Race();
 		PackContent[] contents = CoinManager.instance.packPrefabs[0].contents;
 		Func<string, PackContent> content = name => contents.First(c => c.nameId == name);
 		Multi.playerFirst = P(0);
@@ -242,6 +243,28 @@ public class RaceTests
 		// A pack picked up starts the pick-up cooldown.
 		P(1).CollectedPack(Time.realtimeSinceStartup);
 		Assert.True(P(1).PackCollectCooldown());
+
+		// A boost over a shield ends the shield, a boost over a boost keeps the speed from before
+		// the first, and a shield over a boost ends the boost.
+		Until(game, () => Multi.statusRun, 4);
+		game.Do("wait 1");
+		MainCharacterController boosted = P(1).mainCharacterController, shielded = P(2).mainCharacterController;
+		float speed = boosted.baseSpeed;
+		foreach (string pack in new[] { "Shield", "Boost", "Boost" })
+		{
+			P(1).collectedPower = content(pack);
+			Assert.True(P(1).UsePack());
+		}
+		foreach (string pack in new[] { "Boost", "Shield" })
+		{
+			P(2).collectedPower = content(pack);
+			Assert.True(P(2).UsePack());
+		}
+		Until(game, () => P(1).mcpe.currentPowerUp == PowerUp.Types.None, 10);
+		Assert.False(boosted.shielded);
+		Assert.True(boosted.baseSpeed >= speed, boosted.baseSpeed + " < " + speed);
+		Until(game, () => P(2).mcpe.currentPowerUp == PowerUp.Types.None, 10);
+		Assert.False(shielded.invulnerable);
 	}
 
 	[Fact]

@@ -57,6 +57,9 @@ public class TouchTests
 		Game game = Race(new Game());
 		game.Do("swipe Left");
 		Assert.Equal(new[] { "Left", "", "", "" }, Histories());
+		// A finger that starts in player 4's quarter and moves on into player 1's swipes for player 4 only.
+		Touch.Swipe(new Vector2(600, 576), new Vector2(-150, 0));
+		Assert.Equal(new[] { "Left", "", "", "Left" }, Histories());
 	}
 
 	[Fact]

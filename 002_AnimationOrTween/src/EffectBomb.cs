@@ -17,6 +17,6 @@ public class EffectBomb : Effect {
         base.SetPlayer(player);
         // Faces the bomb backwards and moves it one unit behind the player.
         transform.forward = -player.tform.forward;
-        transform.position -= transform.forward;
+        transform.position += transform.forward;
     }
 }

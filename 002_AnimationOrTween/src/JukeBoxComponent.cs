@@ -158,6 +158,9 @@ public class JukeBoxComponent : MonoBehaviour
 	{
 		if (name == _currentClip)
 		{
+			// The current clip keeps playing: only the fade is cancelled.
+			_fadeMode = FadeMode.NONE;
+			_jukebox[name].volume = _targetVolume;
 			return;
 		}
 		

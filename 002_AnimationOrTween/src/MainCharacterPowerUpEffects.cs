@@ -32,6 +32,7 @@ public class MainCharacterPowerUpEffects : MonoBehaviour
 	private float                       _prevBaseSpeed;
 	private float                       _prevChangeLaneTime;
 	private float                       _magnetParticleEmissionRate;
+	private float                       _doubleCoinsParticleEmissionRate;
 
 	private float                       _materialBlinkTimer;
 	
@@ -61,10 +62,11 @@ public class MainCharacterPowerUpEffects : MonoBehaviour
 		
 		// Desactivamos los efectos visuales de la MainChar
 		magnetFeedbackEffect.Stop();
-		// The inspector emission rate is stored here because the ending phase lowers it to 10 and
-		// activation puts it back.
+		// The inspector emission rates are stored here because the ending phase lowers them to 10
+		// and activation puts them back.
 		_magnetParticleEmissionRate = magnetFeedbackEffect.emissionRate;
 		doubleCoinsFeedbackEffect.Stop();
+		_doubleCoinsParticleEmissionRate = doubleCoinsFeedbackEffect.emissionRate;
 	}
 	
 	void Start() 
@@ -283,13 +285,14 @@ public class MainCharacterPowerUpEffects : MonoBehaviour
 	}
 
 	/// <summary>
-	/// In multiplayer the shield always overwrites what is running and keeps other effects; in
-	/// single player it is refused while any power-up is active.
+	/// In multiplayer the shield always overwrites what is running, ending a burst, and keeps other
+	/// effects; in single player it is refused while any power-up is active.
 	/// </summary>
 	public void ActivateShield()
 	{
 		if(ActiveDirector.is_multi)
 		{
+			if(_currentPowerUp == PowerUp.Types.Burst) DeactivateBurst();
 			invulnerabilityFx.SetActive();
 			_currentPowerFullDuration = _powerUpManager.shieldMultiplayerDuration;
 		}
@@ -344,7 +347,7 @@ public class MainCharacterPowerUpEffects : MonoBehaviour
 		DeactivateAllEffects();
 		
 		// Activamos el nuevo efecto
-        doubleCoinsFeedbackEffect.emissionRate = _magnetParticleEmissionRate;
+        doubleCoinsFeedbackEffect.emissionRate = _doubleCoinsParticleEmissionRate;
         doubleCoinsFeedbackEffect.Play();
         CoinManager.instance.denyBonusSpawining = true;
 		
@@ -355,8 +358,8 @@ public class MainCharacterPowerUpEffects : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// With force set it overrides a running power-up. It also ends any reborn state before the
-	/// physics change.
+	/// With force set it overrides a running power-up, ending a shield or burst first. It also ends
+	/// any reborn state before the physics change.
 	/// </summary>
 	public void ActivateBurst( bool force = false )
 	{
@@ -364,6 +367,8 @@ public class MainCharacterPowerUpEffects : MonoBehaviour
 		{
 			if(_currentPowerUp != PowerUp.Types.None) return;
 		}
+		else if(_currentPowerUp == PowerUp.Types.Shield) DeactivateShield();
+		else if(_currentPowerUp == PowerUp.Types.Burst) DeactivateBurst();
 		_mcController.autoDriveAfterReborn = false;
 		_mcController.SendMessage("OnEndReborn");
 		

@@ -115,10 +115,11 @@ public class SelectMultiUIState : MultiState {
 	}
 
 	/// <summary>
-	/// Moves within the character list bounds and does nothing at either end or once the director
-	/// has left selection.
+	/// Moves within the character list bounds and does nothing at either end, while a swap is
+	/// animating or once the director has left selection.
 	/// </summary>
 	private void XButtonPressed(GameObject btn, int amount){
+		if( _locked ) return;
 		if(_currentCharacterIndex+amount > GameDirector.instance.characters.Length-1){
 			return;
 		} else if(_currentCharacterIndex+amount < 0){

@@ -58,7 +58,8 @@ public class SwipeDetector : MonoBehaviour {
             if( touch.position.x >= this.minX && touch.position.x <= this.maxX && my_y >= this.minY && my_y <= this.maxY ) {
                 if (!this.touchInfoArray.ContainsKey(touch.fingerId))
                 {
-                    this.touchInfoArray[touch.fingerId] = new TouchInfo();
+                    // Only a touch that begins here, off the UI, may swipe: Began clears this.
+                    this.touchInfoArray[touch.fingerId] = new TouchInfo { swipeComplete = true };
                 }
                 if (this.uiCamera != null)
                 {

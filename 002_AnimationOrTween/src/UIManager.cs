@@ -89,9 +89,9 @@ public class UIManager : MonoBehaviour {
 			switch( _direction ){
 			case StateDirection.Closing:
 			case StateDirection.None:
-			    // Ignores a repeat request for the screen already pending, and any request while a
-			    // pending screen equals the current one.
-			    if( _nextState != value && _nextState != _currentState ){
+			    // Ignores a repeat request for the screen already pending and, with none pending, a
+			    // request for the current one.
+			    if( _nextState != value && ( _nextState != null || value != _currentState ) ){
 					value.uiManager = gameObject;
 					_nextState = value;
 					if( _currentState ){
