@@ -1,6 +1,6 @@
 /* Stand-in for the native touch overlay device library. It reports the touch points that the
  * runner feeds with SetTouchPoints, as the device would report the fingers on it.
- * A point is four ints, as tTouchData in TouchInputFromDLL.cs:
+ * A point is four ints, as tTouchData in TouchData.cs:
  *   x, y  screen pixels times 100 (origin top left, y grows downwards),
  *   id    the finger's id (the same id while the finger stays down),
  *   time  milliseconds. */
