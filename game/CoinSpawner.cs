@@ -116,15 +116,15 @@ public class CoinSpawner : MonoBehaviour
         float current = start;
         float cos = Mathf.Cos(jumpAngle);
         // This value is overwritten on the first loop pass before it is read.
-        float travelledTime = Mathf.Tan(jumpAngle);
+        float travelledDistance = Mathf.Tan(jumpAngle);
 
         while (current < end) 
         {
-            travelledTime = current - start;
+            travelledDistance = current - start;
             // Projectile height y = x*tan(a) - g*x^2/(2*v^2*cos^2(a)), with x the distance from
             // start. Negative heights past the landing point are clamped so coins never sink below
             // coinHeight.
-            height = travelledTime*slope - travelledTime*travelledTime*(g/(2*maxSpeed*maxSpeed*cos*cos));
+            height = travelledDistance*slope - travelledDistance*travelledDistance*(g/(2*maxSpeed*maxSpeed*cos*cos));
 	        if (height < 0f) {
         	    height = 0f;
         	}
@@ -221,10 +221,10 @@ public class CoinSpawner : MonoBehaviour
 		);
     }
 
-	private void SpawnSinglePack(PackPlacer elp) 
+	private void SpawnSinglePack(PackPlacer pkp) 
 	{
 		CoinManager.instance.InstantiateRandomPack(
-			GetShapeFollowPosition(elp.dist, elp.height, elp.lane),
+			GetShapeFollowPosition(pkp.dist, pkp.height, pkp.lane),
 			Quaternion.identity
 		);
 	}
@@ -313,12 +313,12 @@ public class CoinSpawner : MonoBehaviour
         }
         float current = start;
         float cos = Mathf.Cos(jumpAngle);
-        float travelledTime = Mathf.Tan(jumpAngle);
+        float travelledDistance = Mathf.Tan(jumpAngle);
 
         while (current < end) 
         {
-            travelledTime = current - start;
-            height = travelledTime*slope - travelledTime*travelledTime*(g/(2*maxSpeed*maxSpeed*cos*cos));
+            travelledDistance = current - start;
+            height = travelledDistance*slope - travelledDistance*travelledDistance*(g/(2*maxSpeed*maxSpeed*cos*cos));
             if (height < 0f) {
                 height = 0f;
             }

@@ -878,12 +878,12 @@ public class GameData : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Example: bonus 1 priced 100, distance 1000 and one revive already used give 2 * round(80 +
-    /// 150) = 460.
+    /// Example: the extra life priced 100, distance 1000 and one revive already used give
+    /// 2 * round(80 + 150) = 460.
     /// </summary>
     public int GetPriceForRevive(float distance, int reviveUsedCount)
     {
-        return (reviveUsedCount +1) * Mathf.RoundToInt(bonuses[1].price * 0.8f + distance * 0.15f);
+        return (reviveUsedCount +1) * Mathf.RoundToInt(bonuses[(int)Bonus.Types.EXTRA_LIFE].price * 0.8f + distance * 0.15f);
     }
 
     private void PurchaseSuccedeed(string localStoreID, int quantity)

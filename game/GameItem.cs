@@ -54,9 +54,8 @@ public abstract class GameItem : MetaItem {
 
 	protected virtual int OnCollect () {
 		PlaySoundHit ();
-		// The bool cast uses Unity's object check, so a destroyed particle system is treated as
-		// absent.
-		if ((bool) _ps) {
+		// Unity's object check treats a destroyed particle system as absent.
+		if (_ps) {
 			_ps.Play ();
 		}
 		return 0;

@@ -670,14 +670,14 @@ public class MainCharacterController : MonoBehaviour
         {
             if (_currentSegment.IsAFork())
             {
-                Fork thinFork = _currentSegment as Fork;
+                Fork fork = _currentSegment as Fork;
                 // Reaching a fork entrance in a lane with no branch is fatal unless autodriving.
                 // Autodrive is instead moved onto lane 0 or 2, in that order.
                 Vector3 direction = transform.position + _triggerCollisionOffset - (_prevPosition + _triggerCollisionOffset);
                 RaycastHit[] hits = Physics.RaycastAll(_prevPosition + _triggerCollisionOffset, direction.normalized, direction.magnitude, forkTriggerLayer);
                 for (int i = 0; i < hits.Length; i++)
                 {
-                    if (thinFork)
+                    if (fork)
                     {
                         switch (hits[i].transform.name)
                         {
@@ -687,16 +687,16 @@ public class MainCharacterController : MonoBehaviour
                                     _turning = true;
                                     // Lane indices 0 and 2 are hard-coded here, so forks are
                                     // assumed to have three lanes.
-                                    if (_autoDriving || thinFork.directions[_currentLane] != Fork.Directions.Nothing)
+                                    if (_autoDriving || fork.directions[_currentLane] != Fork.Directions.Nothing)
                                     {
                                         int newLane = _currentLane;
-                                        if (thinFork.directions[_currentLane] == Fork.Directions.Nothing)
+                                        if (fork.directions[_currentLane] == Fork.Directions.Nothing)
                                         {
-                                            if (thinFork.directions[0] != Fork.Directions.Nothing)
+                                            if (fork.directions[0] != Fork.Directions.Nothing)
                                             {
                                                 newLane = 0;
                                             }
-                                            else if (thinFork.directions[2] != Fork.Directions.Nothing)
+                                            else if (fork.directions[2] != Fork.Directions.Nothing)
                                             {
                                                 newLane = 2;
                                             }
@@ -705,9 +705,9 @@ public class MainCharacterController : MonoBehaviour
                                                 throw new UnityException("Unexpected weird fork");
                                             }
                                         }
-                                        _mmPlayer.SetSpline(thinFork.splines[newLane]);
-                                        thinFork.ChooseDirection(newLane);
-                                        switch (thinFork.directions[newLane])
+                                        _mmPlayer.SetSpline(fork.splines[newLane]);
+                                        fork.ChooseDirection(newLane);
+                                        switch (fork.directions[newLane])
                                         {
                                             case Fork.Directions.Left:
                                                 mcManager.BeginTurning(1);
@@ -955,14 +955,14 @@ public class MainCharacterController : MonoBehaviour
     {
         if (_turning && !dontCheckTurning)
         {
-            Fork thinFork = _currentSegment as Fork;
+            Fork fork = _currentSegment as Fork;
 
             int futureLane = _currentLane + direction;
 
             if (futureLane >= 0 && futureLane < _worldDirector.lanesOffsets.Length) //New lane index is a legal index
             {
-                if (thinFork.directions[futureLane] == Fork.Directions.Nothing ||
-                    thinFork.directions[futureLane] != thinFork.directions[_currentLane])
+                if (fork.directions[futureLane] == Fork.Directions.Nothing ||
+                    fork.directions[futureLane] != fork.directions[_currentLane])
                 {
                     return;
                 }
@@ -1554,15 +1554,15 @@ public class MainCharacterController : MonoBehaviour
     int FindNearestFreeFork(int startingLane, Fork fork)
     {
         int laneResult;
-        int oldDirection = -1;
+        int firstAttemptDirection = -1;
         // The search always goes left first. If no branch is found on either side, it falls back
         // to lane 0.
-        if (RecursiveFindNearestFreeFork(startingLane + oldDirection, oldDirection, out laneResult, fork))
+        if (RecursiveFindNearestFreeFork(startingLane + firstAttemptDirection, firstAttemptDirection, out laneResult, fork))
         {
             return laneResult;
         }
 
-        if (RecursiveFindNearestFreeFork(startingLane - oldDirection, -oldDirection, out laneResult, fork))
+        if (RecursiveFindNearestFreeFork(startingLane - firstAttemptDirection, -firstAttemptDirection, out laneResult, fork))
         {
             return laneResult;
         }
@@ -2022,7 +2022,7 @@ public class MainCharacterController : MonoBehaviour
         SendMessage("Died");
 
         // Multiplayer always revives unless the race is over. In single player, reviving uses up
-        // one owned bonus of index 1, which never goes below zero.
+        // one owned extra life, which never goes below zero.
         if (ActiveDirector.is_multi)
         {
             if (!_finishLine)
@@ -2034,7 +2034,7 @@ public class MainCharacterController : MonoBehaviour
         }
         else if (_reborn)
         {
-            GameData.instance.bonuses[1].owned = Mathf.Clamp(GameData.instance.bonuses[1].owned - 1, 0, GameData.instance.bonuses[1].maxPermitted);
+            GameData.instance.bonuses[(int)Bonus.Types.EXTRA_LIFE].owned = Mathf.Clamp(GameData.instance.bonuses[(int)Bonus.Types.EXTRA_LIFE].owned - 1, 0, GameData.instance.bonuses[(int)Bonus.Types.EXTRA_LIFE].maxPermitted);
             Revive();
         }
         else if (GameDirector.ThereIsAnActiveInstance())

@@ -286,9 +286,9 @@ public class Player : MonoBehaviour {
 
         // The upgrade slots are fixed indices in GameData.upgrades. The cast gives null if the
         // type in a slot differs.
-        mcpe.magnetUpgrade = GameData.instance.upgrades[3] as MagnetDurationUpgrade;
-        mcpe.shieldUpgrade = GameData.instance.upgrades[1] as ShieldDurationUpgrade;
-        mcpe.burstUpgrade  = GameData.instance.upgrades[4]  as BurstDurationUpgrade;
+        mcpe.magnetUpgrade = GameData.instance.upgrades[(int)Upgrade.Types.MagnetDuration] as MagnetDurationUpgrade;
+        mcpe.shieldUpgrade = GameData.instance.upgrades[(int)Upgrade.Types.ShieldDuration] as ShieldDurationUpgrade;
+        mcpe.burstUpgrade  = GameData.instance.upgrades[(int)Upgrade.Types.BurstDuration]  as BurstDurationUpgrade;
 
         _mainCharacterController.ResetController(true);
     }

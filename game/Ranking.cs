@@ -13,17 +13,17 @@ public class Ranking : MonoBehaviour {
 	public MultiState container;
 
 	/// <summary>
-	/// With match false the points column shows the player's running total and the time column is
+	/// With race false the points column shows the player's running total and the time column is
 	/// left blank.
 	/// </summary>
-	public void SetLines( List<PlayerPos> show_pos, bool match = true ) {
+	public void SetLines( List<PlayerPos> show_pos, bool race = true ) {
 		int i = -1;
 		if( show_pos != null ) {
 			foreach( PlayerPos pos in show_pos ) {
 				i++;
 				string timeDistance;
 				string pointsTot;
-				if( match ) {
+				if( race ) {
 					timeDistance = pos.timeDistance;
 					pointsTot = string.Empty + pos.points;
 				} else {

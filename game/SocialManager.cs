@@ -78,9 +78,9 @@ public class SocialManager : MonoBehaviour
     /// Looks up localID plus the suffix, then substitutes numericValue for every "%amount%" token;
     /// with a localID of "kills" and suffix "_achieved", the key is "kills_achieved".
     /// </summary>
-    private static string achievementTextX(string xx, AchievementInfos aInfos)
+    private static string achievementTextX(string suffix, AchievementInfos aInfos)
     {
-        return Localization.instance.Get(aInfos.localID + xx).Replace("%amount%", aInfos.numericValue);
+        return Localization.instance.Get(aInfos.localID + suffix).Replace("%amount%", aInfos.numericValue);
     }
 
     public void RefreshLocalizedStringsIfNeeded()

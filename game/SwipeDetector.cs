@@ -126,7 +126,7 @@ public class SwipeDetector : MonoBehaviour {
     private void ManageBeginOrMovedTouchPhase(MyTouch touch) {
         if (touch.phase == TouchPhase.Began)
         {
-            this.touchInfoArray[touch.fingerId].swapDirection = SwipeDirection.none;
+            this.touchInfoArray[touch.fingerId].swipeDirection = SwipeDirection.none;
             this.touchInfoArray[touch.fingerId].startPosition = touch.position;
             this.touchInfoArray[touch.fingerId].touchPosition = touch.position;
             this.touchInfoArray[touch.fingerId].timeSwipeStarted = Time.time;

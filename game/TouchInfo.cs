@@ -11,5 +11,5 @@ public class TouchInfo {
     /// <summary>
     /// Reset when a touch begins but not read by SwipeDetector.
     /// </summary>
-    public SwipeDirection swapDirection;
+    public SwipeDirection swipeDirection;
 }

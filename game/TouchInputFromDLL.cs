@@ -76,16 +76,14 @@ public class TouchInputFromDLL : MonoBehaviour
 	
     private void EvaluateTouches()
     {
-        string name;
-        int o = 0;
+        int result = 0;
         int touchPointCount = 0;
         // Initialise is retried every frame until it returns a non-negative value; until then no
         // touches are read.
         if (this.m_Initialised == false)
         {
-            name = this.appName;
-            o = TouchInputFromDLL.Initialise(name);
-            if (o < 0)
+            result = TouchInputFromDLL.Initialise(this.appName);
+            if (result < 0)
             {
                 return;
             }

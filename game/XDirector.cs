@@ -205,9 +205,9 @@ public abstract class XDirector : MonoBehaviour {
         GameDirector.instance.inGameTimeScale = 1.0f;
         GameObjectPool.DespawnAllActiveChildren();
         CoinManager.instance.Reset(
-            (GameData.instance.upgrades[0] as NewFruitsUpgrade).GetProbability(),
-            (GameData.instance.upgrades[9] as FruitsDistancesUpgrade).GetDistances(),
-            (GameData.instance.upgrades[6] as PowerUpsProbabilityUpgrade).currentProbability
+            (GameData.instance.upgrades[(int)Upgrade.Types.NewFruits] as NewFruitsUpgrade).GetProbability(),
+            (GameData.instance.upgrades[(int)Upgrade.Types.FruitsDistances] as FruitsDistancesUpgrade).GetDistances(),
+            (GameData.instance.upgrades[(int)Upgrade.Types.PowerUpsProbability] as PowerUpsProbabilityUpgrade).currentProbability
         );
         // The tutorial setup is only used for the first single-player run, never in multi mode.
         world.Reset(GameData.instance.tutorialDone == 0 && !ActiveDirector.is_multi);
