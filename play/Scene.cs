@@ -34,7 +34,7 @@ public static partial class Scene
 		gameDirector.menuMusic = Sound("MenuMusic", 60);
 		gameDirector.inGameMusic = Sound("InGameMusic", 60);
 
-		Localization localization = Add<Localization>(root, "Localization");
+		Add<Localization>(root, "Localization");
 		BuildManagers();
 		WorldDirector world = BuildWorld();
 		PowerUpManager powerUps = BuildPowerUpManager();

@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menu screens (J8 pause, J9 shop, J10 characters, J11 coin store, J12 social, J13 options)
-/// and the buy rules they rest on.
+/// The menu screens (pause, shop, characters, coin store, social, options) and the buy rules they
+/// rest on.
 /// </summary>
 public class MenuTests
 {
@@ -36,15 +36,15 @@ public class MenuTests
 		Assert.Contains("name: New fruits", screen);
 		Assert.Contains("coins: 300", screen);
 		screen = game.Do("click BuyNewFruits", "screen");
-		Assert.Equal(1, data.upgrades[0].currentLevel);
+		Assert.Equal(1, data.upgrades[(int)Upgrade.Types.NewFruits].currentLevel);
 		Assert.Contains("level: 1/3", screen);
 		Assert.Contains("coins: 50", screen);
 		screen = game.Do("click BuyExtraLife", "screen");
 		Assert.Contains("text: Not enough mangos", screen);
-		Assert.Equal(0, data.bonuses[1].owned);
+		Assert.Equal(0, data.bonuses[(int)Bonus.Types.EXTRA_LIFE].owned);
 		game.Do("click Ok");
 		// A maxed item says MaxReached even when the coins are short.
-		data.upgrades[1].currentLevel = 3;
+		data.upgrades[(int)Upgrade.Types.ShieldDuration].currentLevel = 3;
 		Assert.Contains("text: You already have the most of this", game.Do("click BuyShieldDuration", "screen"));
 		Assert.Equal(50, data.coins);
 		// The badge hid itself at zero; it counts again when its screen opens.
@@ -60,13 +60,13 @@ public class MenuTests
 		// The exact price is enough; the discount upgrade lowers what an extra life costs.
 		data.upgrades[(int)Upgrade.Types.ExtraLifeDiscount].currentLevel = 2;
 		data.coins = 320;
-		Assert.Equal(GameData.ShopBuyResults.Ok, data.BuyBonus(1));
+		Assert.Equal(GameData.ShopBuyResults.Ok, data.BuyBonus((int)Bonus.Types.EXTRA_LIFE));
 		Assert.Equal(0, data.coins);
-		Assert.Equal(GameData.ShopBuyResults.NoMoney, data.BuyUpgrade(0));
+		Assert.Equal(GameData.ShopBuyResults.NoMoney, data.BuyUpgrade((int)Upgrade.Types.NewFruits));
 
 		// What was bought is saved at once.
 		new Game(game.prefsFile);
-		Assert.Equal(1, GameData.instance.bonuses[1].owned);
+		Assert.Equal(1, GameData.instance.bonuses[(int)Bonus.Types.EXTRA_LIFE].owned);
 		Assert.Equal(0, GameData.instance.coins);
 	}
 

@@ -5,10 +5,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The 4-player race (J16 race mode, J17 join and select, J18 charge, J19 race, J20 finish and
-/// rankings, J21 rotation) and the rules it rests on (places with ties, points, charge curve,
-/// countdown start, character claims, packs). Keys per player: Scene.RaceKeys; characters 0..4 are
-/// Kiko, Lulu, Tiko, Pepe, Momo; player n starts on character n + 1.
+/// The 4-player race (race mode, join and select, charge, race, finish and rankings, rotation) and
+/// the rules it rests on (places with ties, points, charge curve, countdown start, character
+/// claims, packs). Keys per player: Scene.RaceKeys; characters 0..4 are Kiko, Lulu, Tiko, Pepe,
+/// Momo; player n starts on character n + 1.
 /// </summary>
 public class RaceTests
 {

@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A single-player run (J2 run, J3 keys, J4 fruits, J5 power-ups, J6 bonuses, J7 death and revive,
-/// J14 tutorial) and the rules it rests on (lane bounds, fork turns, revive price, bonus stock,
-/// autodrive). Segments: 60 long, the obstacles of Low/High/Hole at 30, the fork's turn at 25.
+/// A single-player run (run, keys, fruits, power-ups, bonuses, death and revive, tutorial) and the
+/// rules it rests on (lane bounds, fork turns, revive price, bonus stock, autodrive). Segments: 60
+/// long, the obstacles of Low/High/Hole at 30, the fork's turn at 25.
 /// </summary>
 public class RunTests
 {
@@ -236,10 +236,10 @@ public class RunTests
 		{
 			Game game = Track(run[0]);
 			Start(game);
-			RunTo(game, 60 + 24);
+			RunTo(game, Scene.SegmentLength + 24);
 			if (run[1] != "")
 				game.Do("key " + run[1]);
-			RunTo(game, 60 + 50);
+			RunTo(game, Scene.SegmentLength + 50);
 			game.Do("wait 0.1");
 			Assert.True(run[2] == "" ? Mcc.isAlive : !Mcc.isAlive && Mcc.gfx.animation.IsPlaying(run[2]), string.Join(" ", run));
 			if (run[2] == "deathFall")
@@ -275,12 +275,12 @@ public class RunTests
 		game.Do("wait 0.8", "key LeftArrow", "wait 0.3", "key LeftArrow", "wait 0.3");
 		Assert.Equal(-2f, Mover.sideOffset);
 		Assert.Equal(2, Mcc.lanesChanged);
-		RunTo(game, 60 + 27);
+		RunTo(game, Scene.SegmentLength + 27);
 		Assert.True(Mcc.turning);
 		// Inside the turn the middle lane (no branch) is refused.
 		game.Do("key RightArrow", "wait 0.3");
 		Assert.Equal(-2f, Mover.sideOffset);
-		RunTo(game, 60 + 70);
+		RunTo(game, Scene.SegmentLength + 70);
 		Assert.True(Mcc.isAlive);
 		Assert.False(Mcc.turning);
 		Assert.True(Mcc.transform.position.x < -30f);
@@ -289,7 +289,7 @@ public class RunTests
 
 		game = Track("Fork");
 		Start(game);
-		RunTo(game, 60 + 30);
+		RunTo(game, Scene.SegmentLength + 30);
 		Assert.False(Mcc.isAlive);
 	}
 

@@ -21,8 +21,8 @@ public class StartTests
 		Game first = new Game();
 		GameData data = GameData.instance;
 		data.coins = 1234;
-		data.upgrades[1].currentLevel = 2;
-		data.bonuses[1].owned = 3;
+		data.upgrades[(int)Upgrade.Types.ShieldDuration].currentLevel = 2;
+		data.bonuses[(int)Bonus.Types.EXTRA_LIFE].owned = 3;
 		data.musicVolume = 0.25f;
 		data.SaveOptions();
 		data.selectedCharacterIndex = 2;
@@ -33,8 +33,8 @@ public class StartTests
 		new Game(first.prefsFile);
 		data = GameData.instance;
 		Assert.Equal(1234, data.coins);
-		Assert.Equal(2, data.upgrades[1].currentLevel);
-		Assert.Equal(3, data.bonuses[1].owned);
+		Assert.Equal(2, data.upgrades[(int)Upgrade.Types.ShieldDuration].currentLevel);
+		Assert.Equal(3, data.bonuses[(int)Bonus.Types.EXTRA_LIFE].owned);
 		Assert.Equal(0.25f, data.musicVolume);
 		Assert.Equal(2, data.selectedCharacterIndex);
 		Assert.Equal("Tiko", ActiveDirector.single.player.mainCharacter.name);

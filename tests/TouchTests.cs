@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J3 swipes through the touch device stand-in, the swipe rules of SwipeDetector, J22
-/// RandomRotate and J23 the debug helpers.
+/// Swipes through the touch device stand-in, the swipe rules of SwipeDetector, RandomRotate and the
+/// debug helpers.
 /// </summary>
 public class TouchTests
 {

@@ -22,7 +22,7 @@ namespace UnityEngine
 			dirty = true;
 			foreach (Transform c in children) c.Changed();
 		}
-		void Update()
+		void UpdateWorldPose()
 		{
 			if (!dirty) return;
 			Quaternion r = localRotationRaw;
@@ -31,7 +31,7 @@ namespace UnityEngine
 			else
 			{
 				Transform p = parentRaw;
-				p.Update();
+				p.UpdateWorldPose();
 				c0 = p.Dir(a); c1 = p.Dir(b); c2 = p.Dir(c);
 				wPos = p.Dir(localPositionRaw) + p.wPos;
 				wRot = p.wRot * r;
@@ -41,7 +41,7 @@ namespace UnityEngine
 		}
 		Vector3 Dir(Vector3 v) { return c0 * v.x + c1 * v.y + c2 * v.z; }
 		// The world matrix: columns (scaled axes) and translation.
-		internal void Matrix(out Vector3 ax, out Vector3 ay, out Vector3 az, out Vector3 t) { Update(); ax = c0; ay = c1; az = c2; t = wPos; }
+		internal void Matrix(out Vector3 ax, out Vector3 ay, out Vector3 az, out Vector3 t) { UpdateWorldPose(); ax = c0; ay = c1; az = c2; t = wPos; }
 
 		public Vector3 localPosition { get { return localPositionRaw; } set { localPositionRaw = value; Changed(); } }
 		public Quaternion localRotation { get { return localRotationRaw; } set { localRotationRaw = value; Changed(); } }
@@ -49,22 +49,22 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { Update(); return wPos; }
+			get { UpdateWorldPose(); return wPos; }
 			set { localPosition = parentRaw == null ? value : parentRaw.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation
 		{
-			get { Update(); return wRot; }
+			get { UpdateWorldPose(); return wRot; }
 			set { localRotation = parentRaw == null ? value : Quaternion.Inverse(parentRaw.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { Update(); return wScale; } }
+		public Vector3 lossyScale { get { UpdateWorldPose(); return wScale; } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 TransformPoint(Vector3 p) { Update(); return Dir(p) + wPos; }
+		public Vector3 TransformPoint(Vector3 p) { UpdateWorldPose(); return Dir(p) + wPos; }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = (parentRaw == null ? p : parentRaw.InverseTransformPoint(p)) - localPositionRaw;

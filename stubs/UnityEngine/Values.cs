@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public override bool Equals(object o) { return o is Vector2 && this == (Vector2)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-		public override string ToString() { return "(" + F.S(x) + ", " + F.S(y) + ")"; }
+		public override string ToString() { return "(" + Number.OneDecimal(x) + ", " + Number.OneDecimal(y) + ")"; }
 	}
 
 	public struct Vector3
@@ -103,7 +103,7 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-		public override string ToString() { return "(" + F.S(x) + ", " + F.S(y) + ", " + F.S(z) + ")"; }
+		public override string ToString() { return "(" + Number.OneDecimal(x) + ", " + Number.OneDecimal(y) + ", " + Number.OneDecimal(z) + ")"; }
 	}
 
 	public struct Quaternion
@@ -199,7 +199,7 @@ namespace UnityEngine
 		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Quaternion && this == (Quaternion)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-		public override string ToString() { return "(" + F.S(x) + ", " + F.S(y) + ", " + F.S(z) + ", " + F.S(w) + ")"; }
+		public override string ToString() { return "(" + Number.OneDecimal(x) + ", " + Number.OneDecimal(y) + ", " + Number.OneDecimal(z) + ", " + Number.OneDecimal(w) + ")"; }
 	}
 
 	public struct Color
@@ -241,7 +241,7 @@ namespace UnityEngine
 		public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
 		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
-		public override string ToString() { return "(x:" + F.S(x) + ", y:" + F.S(y) + ", width:" + F.S(width) + ", height:" + F.S(height) + ")"; }
+		public override string ToString() { return "(x:" + Number.OneDecimal(x) + ", y:" + Number.OneDecimal(y) + ", width:" + Number.OneDecimal(width) + ", height:" + Number.OneDecimal(height) + ")"; }
 	}
 
 	public struct Ray
@@ -354,8 +354,8 @@ namespace UnityEngine
 	}
 
 	// Number formatting shared by the ToString of the value types (Unity prints one decimal).
-	static class F
+	static class Number
 	{
-		public static string S(float f) { return f.ToString("F1", CultureInfo.InvariantCulture); }
+		public static string OneDecimal(float f) { return f.ToString("F1", CultureInfo.InvariantCulture); }
 	}
 }
